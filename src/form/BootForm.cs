@@ -1,15 +1,15 @@
 namespace form {
 	using System;
 	
-	using bririlin.unity.ad;
-	using bririlin.unity.io;
-	using bririlin.unity.ui;
-	using bririlin.unity.util;
+	using kairo.unity.ad;
+	using kairo.unity.io;
+	using kairo.unity.ui;
+	using kairo.unity.util;
 	using main;
 	using system;
 	using java.lang;
 	using java.util;
-	using bririlin.common.cfg;
+	using kairo.common.cfg;
 	public class BootForm : MyFormBase , JRunnable {
 		private int[] spriteBg_ = new int[12];
 		private int frame_;
@@ -53,13 +53,13 @@ namespace form {
 		public override bool Init() {
 			base.Init();
 			apdat_ = main.AppData.GetInstance();
-			canvas_ = bririlin.unity.ui.Canvas.GetInstance();
+			canvas_ = kairo.unity.ui.Canvas.GetInstance();
 			formMan_ = FormManager.GetInstance();
 			if (!apdat_.LoadSystem()) {
 				InitApp();
 			}
 			cm_ = main.Util.Random(101);
-			system.BririlinService ks = BririlinService.GetInstance();
+			system.KairoService ks = KairoService.GetInstance();
 			ks.Init(100, "service1.example", "service2.example", apdat_.sysSave_.bins[2], 0, false);
 			// Canvasにキーの状態を設定します
 			canvas_.DecideKeyState();
@@ -123,11 +123,11 @@ namespace form {
 				} else {
 					string txt = error_ + "\nｴﾗｰｺｰﾄﾞ(" + errLine_ + ")";
 					txt = StringUtil.Replace(txt, "<br>", "\n");
-					if (bririlin.unity.io.Http.GetErrorCode() == -1) {
+					if (kairo.unity.io.Http.GetErrorCode() == -1) {
 						Dialog dialog = new Dialog(3, "ｴﾗｰ");
 						dialog.SetText(txt);
 						if (dialog.Show() == 4) {
-							bririlin.unity.ui.Canvas.OpenBrowser(Config.URL_SITE);
+							kairo.unity.ui.Canvas.OpenBrowser(Config.URL_SITE);
 						}
 					}
 					else {
@@ -366,7 +366,7 @@ namespace form {
 				}
 				errLine_ = 22;
 				try {
-					BririlinService ks = BririlinService.GetInstance();
+					KairoService ks = KairoService.GetInstance();
 					ks.Start();
 					if (formMan_.GetFormsNum() == 0) {
 						return;
@@ -378,7 +378,7 @@ namespace form {
 						Log.Info(e);
 					}
 					e_ = e;
-					error_ = bririlin.unity.io.Http.GetErrorText();
+					error_ = kairo.unity.io.Http.GetErrorText();
 					ChangeState(STATE_ERROR);
 					return;
 				}
@@ -588,7 +588,7 @@ namespace form {
 				}
 			}
 			catch (Exception e) {
-				if (bririlin.common.cfg.Config.PRINT) {
+				if (kairo.common.cfg.Config.PRINT) {
 					Log.Info("読み込み=" + loadCnt_);
 				}
 				throw e;
@@ -605,7 +605,7 @@ namespace form {
 			if (apdat_.sysSave_.bins[1].Length == 0) {
 				apdat_.sysSave_.bins[1] = new byte[apdat_.characters_.Length];
 			}
-			if (bririlin.common.cfg.Config.PRINT) {
+			if (kairo.common.cfg.Config.PRINT) {
 				Log.Info("読み込み=" + loadCnt_ + "/" + loadMax_);
 			}
 		}

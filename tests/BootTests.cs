@@ -1,0 +1,120 @@
+using System.IO;
+using form;
+using kairo.unity.io;
+using kairo.unity.ui;
+using kairo.unity.util;
+using main;
+using Xunit;
+
+[Collection("game")]
+public class BootTests
+{
+	const int SELECT = 1 << 20;
+	const int SOFT2 = 1 << 22;
+	const int POUND = 1 << 11;
+
+	[Fact]
+	public void FirstStartShowsTheTermsAndAgreeingReachesTheTitle()
+	{
+		string save = GameHost.NewFolder();
+		GameHost host = new GameHost(save);
+		host.RunUntil(() => host.Top() is SubForm && host.Strings().Count > 0);
+		Assert.Contains(host.Strings(), s => s.Contains("利用規約"));
+
+		host.TapText("同意する");
+		host.RunUntil(() => host.Top() is TitleForm);
+		AppData apdat = AppData.GetInstance();
+		Assert.Equal("メル", apdat.characters_[7].name_);
+		Property saved = new Property(AppData.defSysP_, AppData.defSysI_, AppData.defSysL_, AppData.defSysS_, AppData.defSysB_);
+		saved.Load(RecordStore.ReadRecord(0, 0));
+		Assert.Equal(1, saved.ints[AppData.SYSSAVEI_AGREE_KIYAKU]);
+	}
+
+	[Fact]
+	public void DecliningTheTermsEndsTheApp()
+	{
+		GameHost host = new GameHost(GameHost.NewFolder());
+		host.RunUntil(() => host.Top() is SubForm && host.Strings().Count > 0);
+		host.TapText("同意しない");
+		host.RunUntil(() => host.app_.IsEnded(), 5);
+		Property saved = new Property(AppData.defSysP_, AppData.defSysI_, AppData.defSysL_, AppData.defSysS_, AppData.defSysB_);
+		saved.Load(RecordStore.ReadRecord(0, 0));
+		Assert.Equal(0, saved.ints[AppData.SYSSAVEI_AGREE_KIYAKU]);
+	}
+
+	[Fact]
+	public void LaterStartSkipsTheTermsAndCountsTheStart()
+	{
+		string save = GameHost.NewFolder();
+		GameHost first = new GameHost(save);
+		first.RunUntil(() => first.Top() is SubForm && first.Strings().Count > 0);
+		first.Key(SELECT);
+		first.RunUntil(() => first.Top() is TitleForm);
+		long starts = AppData.GetInstance().sysSave_.lngs[7];
+
+		GameHost second = new GameHost(save);
+		bool terms = false;
+		second.RunUntil(() => { terms |= second.Top() is SubForm; return second.Top() is TitleForm; });
+		Assert.False(terms);
+		Assert.Equal(starts + 1, AppData.GetInstance().sysSave_.lngs[7]);
+	}
+
+	[Fact]
+	public void TitleStartMakesTheGameSave()
+	{
+		string save = GameHost.NewFolder();
+		GameHost host = new GameHost(save);
+		host.RunUntil(() => host.Top() is SubForm && host.Strings().Count > 0);
+		host.Key(SELECT);
+		host.RunUntil(() => host.Top() is TitleForm && host.Strings().Count > 0);
+		Assert.Empty(RecordStore.ReadRecord(0, 1));
+
+		host.TapText("スタート");
+		Property game = new Property(AppData.defSaveP_, AppData.defSaveI_, AppData.defSaveL_, AppData.defSaveS_, AppData.defSaveB_);
+		game.Load(RecordStore.ReadRecord(0, 1));
+		Assert.Equal(AppData.defSaveL_[1], game.lngs[1]);
+	}
+
+	[Fact]
+	public void MissingResourceRecordShowsTheErrorAndEnds()
+	{
+		GameHost host = WithoutResource8();
+		try {
+			host.RunUntil(() => host.app_.IsEnded(), 300);
+			Assert.Contains(host.dialogs_, d => d.Contains("読み込みに失敗しました"));
+		} finally {
+			Storage.SetDataFolder(Path.Combine(System.AppContext.BaseDirectory, "data"));
+		}
+	}
+
+	[Fact]
+	public void MissingResourceRecordWithPoundHeldShowsTheReport()
+	{
+		GameHost host = WithoutResource8();
+		Canvas canvas = Canvas.GetInstance();
+		try {
+			canvas.KeyDown(POUND, true);
+			host.RunUntil(() => host.Top() is SpForm, 300);
+			canvas.KeyUp(POUND);
+			host.RunUntil(() => host.Strings().Count > 0, 5);
+			Assert.Contains(host.Strings(), s => s.Contains("res8.dat"));
+
+			host.Key(SOFT2);
+			host.RunUntil(() => host.app_.IsEnded(), 5);
+		} finally {
+			canvas.KeyUp(POUND);
+			Storage.SetDataFolder(Path.Combine(System.AppContext.BaseDirectory, "data"));
+		}
+	}
+
+	static GameHost WithoutResource8()
+	{
+		string data = GameHost.NewFolder();
+		foreach (string f in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "data"))) {
+			File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
+		}
+		File.Delete(Path.Combine(data, "res8.dat"));
+		Storage.SetDataFolder(data);
+		return new GameHost(GameHost.NewFolder());
+	}
+}
