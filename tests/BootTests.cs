@@ -18,28 +18,24 @@ public class BootTests
 	{
 		string save = GameHost.NewFolder();
 		GameHost host = new GameHost(save);
-		host.RunUntil(() => host.Top() is SubForm && host.Strings().Count > 0);
+		host.ReachTerms();
 		Assert.Contains(host.Strings(), s => s.Contains("利用規約"));
 
 		host.TapText("同意する");
 		host.RunUntil(() => host.Top() is TitleForm);
 		AppData apdat = AppData.GetInstance();
 		Assert.Equal("メル", apdat.characters_[7].name_);
-		Property saved = new Property(AppData.defSysP_, AppData.defSysI_, AppData.defSysL_, AppData.defSysS_, AppData.defSysB_);
-		saved.Load(RecordStore.ReadRecord(0, 0));
-		Assert.Equal(1, saved.ints[AppData.SYSSAVEI_AGREE_KIYAKU]);
+		Assert.Equal(1, SavedSystem().ints[AppData.SYSSAVEI_AGREE_KIYAKU]);
 	}
 
 	[Fact]
 	public void DecliningTheTermsEndsTheApp()
 	{
 		GameHost host = new GameHost(GameHost.NewFolder());
-		host.RunUntil(() => host.Top() is SubForm && host.Strings().Count > 0);
+		host.ReachTerms();
 		host.TapText("同意しない");
 		host.RunUntil(() => host.app_.IsEnded(), 5);
-		Property saved = new Property(AppData.defSysP_, AppData.defSysI_, AppData.defSysL_, AppData.defSysS_, AppData.defSysB_);
-		saved.Load(RecordStore.ReadRecord(0, 0));
-		Assert.Equal(0, saved.ints[AppData.SYSSAVEI_AGREE_KIYAKU]);
+		Assert.Equal(0, SavedSystem().ints[AppData.SYSSAVEI_AGREE_KIYAKU]);
 	}
 
 	[Fact]
@@ -47,7 +43,7 @@ public class BootTests
 	{
 		string save = GameHost.NewFolder();
 		GameHost first = new GameHost(save);
-		first.RunUntil(() => first.Top() is SubForm && first.Strings().Count > 0);
+		first.ReachTerms();
 		first.Key(SELECT);
 		first.RunUntil(() => first.Top() is TitleForm);
 		long starts = AppData.GetInstance().sysSave_.lngs[7];
@@ -64,7 +60,7 @@ public class BootTests
 	{
 		string save = GameHost.NewFolder();
 		GameHost host = new GameHost(save);
-		host.RunUntil(() => host.Top() is SubForm && host.Strings().Count > 0);
+		host.ReachTerms();
 		host.Key(SELECT);
 		host.RunUntil(() => host.Top() is TitleForm && host.Strings().Count > 0);
 		Assert.Empty(RecordStore.ReadRecord(0, 1));
@@ -105,6 +101,13 @@ public class BootTests
 			canvas.KeyUp(POUND);
 			Storage.SetDataFolder(Path.Combine(System.AppContext.BaseDirectory, "data"));
 		}
+	}
+
+	static Property SavedSystem()
+	{
+		Property saved = new Property(AppData.defSysP_, AppData.defSysI_, AppData.defSysL_, AppData.defSysS_, AppData.defSysB_);
+		saved.Load(RecordStore.ReadRecord(0, 0));
+		return saved;
 	}
 
 	static GameHost WithoutResource8()

@@ -52,6 +52,12 @@ public class GameHost
 		Assert.True(done(), "not reached in " + maxFrames + " frames; top form: " + Top());
 	}
 
+	/** Runs the boot until the terms of use are on the screen. */
+	public void ReachTerms()
+	{
+		RunUntil(() => Top() is form.SubForm && Strings().Count > 0);
+	}
+
 	public List<string> Strings()
 	{
 		return app_.GetGraphics().GetDrawnStrings().ConvertAll(s => s.text);

@@ -1,4 +1,3 @@
-using System;
 using kairo.unity.system;
 
 namespace system
@@ -12,9 +11,6 @@ namespace system
 	{
 		private static KairoService instance_;
 
-		private int appId_;
-		private string[] servers_;
-		private byte[] loginData_;
 		private bool init_;
 		private int friendId_;
 
@@ -28,9 +24,6 @@ namespace system
 		/** 初期化: アプリID, サーバー, 保存したログインデータ */
 		public void Init(int appId, string server1, string server2, byte[] loginData, int option, bool debug)
 		{
-			appId_ = appId;
-			servers_ = new string[] { server1, server2 };
-			loginData_ = loginData;
 			init_ = true;
 		}
 
@@ -55,9 +48,6 @@ namespace system
 		/** ログイン(初めてならユーザーを登録する) */
 		public void ConnectLogin(bool regist)
 		{
-			if (!init_) {
-				throw new InvalidOperationException("KairoService is not initialized");
-			}
 			friendId_ = GameServer.AddUser("", "JP");
 		}
 
