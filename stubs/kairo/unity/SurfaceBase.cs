@@ -93,6 +93,7 @@ namespace kairo.unity.surface {
 		private List<TouchEvent> events_ = new List<TouchEvent>();
 		private List<int[]> input_ = new List<int[]>();
 		private long pressKey_ = -1;
+		private TouchComponent pressed_;	// 押しているコンポーネント(前のフレームで描かれたもの)
 		private long firstKey_ = -1;
 		private bool holding_;
 		private int holdFrames_;
@@ -182,6 +183,11 @@ namespace kairo.unity.surface {
 				input = input_.ToArray();
 				input_.Clear();
 			}
+			// 押しているコンポーネントが描かれなくなったら、キャンセル
+			if (holding_ && pressKey_ != -1 && GetComponentKey(pressKey_) == null) {
+				Fire(10, pressed_, new int[] { 1, lastTouchX, lastTouchY });
+				pressKey_ = firstKey_ = -1;
+			}
 			foreach (int[] t in input) {
 				lastTouchX = t[1];
 				lastTouchY = t[2];
@@ -214,8 +220,9 @@ namespace kairo.unity.surface {
 					pressKey_ = firstKey_ = -1;
 				}
 			}
+			pressed_ = pressKey_ == -1 ? null : GetComponentKey(pressKey_);
 			if (holding_ && pressKey_ != -1) {
-				TouchComponent pressed = GetComponentKey(pressKey_);
+				TouchComponent pressed = pressed_;
 				int[] t = new int[] { 1, lastTouchX, lastTouchY };
 				if (++holdFrames_ == LONG_PRESS_FRAMES) {
 					Fire(3, pressed, t);

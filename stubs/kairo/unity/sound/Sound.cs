@@ -13,9 +13,6 @@ namespace kairo.unity.sound {
 		internal Sound(string name) {
 			name_ = name;
 		}
-		public string GetName() {
-			return name_;
-		}
 		/** 0=BGM, 1=効果音 */
 		public void SetSoundType(int type) {
 			type_ = type;
@@ -41,11 +38,6 @@ namespace kairo.unity.sound {
 		public static List<string> GetPlayed() {
 			lock (played_) {
 				return new List<string>(played_);
-			}
-		}
-		public static void ClearPlayed() {
-			lock (played_) {
-				played_.Clear();
 			}
 		}
 	}
