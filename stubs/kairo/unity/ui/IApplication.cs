@@ -48,9 +48,6 @@ namespace kairo.unity.ui {
 		public void SetOrientation(int orientation) {
 			orientation_ = orientation;
 		}
-		public int GetOrientation() {
-			return orientation_;
-		}
 		public void Terminate() {
 			terminated_ = true;
 		}
