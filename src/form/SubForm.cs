@@ -12,6 +12,7 @@ namespace form
 	public class SubForm : MyFormBase
 	{
 		public const int TYPE_TALK = 0;
+		public const int TYPE_MESSAGE = 1;
 		public const int TYPE_KIYAKU = 11;
 
 		/** 利用規約 */
@@ -21,6 +22,9 @@ namespace form
 		public int humanCharaIndex_;		//会話の登場キャラ
 		public int wait_;					//入力を受け付けるまでの待ち
 		public long touchInvalidTime_;	//タッチ無効の開始時刻
+		private string text_;
+		private string commandText_;
+		private data.EventData event_;
 		private string[] lines_;
 		private string[] commands_;
 		private int cursor_;
@@ -51,6 +55,27 @@ namespace form
 			}
 			SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[0]);
 			return true;
+		}
+
+		/** メッセージ(OKで閉じる) */
+		public static SubForm MakeDialog(string text)
+		{
+			return MakeDialog(TYPE_MESSAGE, text, LT("OK"));
+		}
+
+		/** コマンドをタブ区切りで持つダイアログ */
+		public static SubForm MakeDialog(int type, string text, string commands)
+		{
+			SubForm f = new SubForm(type);
+			f.text_ = text;
+			f.commandText_ = commands;
+			return f;
+		}
+
+		/** 会話にするイベント */
+		public void SetEvent(data.EventData e)
+		{
+			event_ = e;
 		}
 
 		/** メニュー型のサブフォームか */

@@ -6,6 +6,7 @@ using kairo.unity.math;
 using kairo.common.cfg;
 using data;
 using form;
+using main;
 
 //=====================================================
 //

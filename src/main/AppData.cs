@@ -12,7 +12,7 @@ namespace main
 	//==============================
 	// <T>アプリ全体のデータ.</T>
 	//==============================
-	public class AppData
+	public partial class AppData
 	{
 		//---------------------------
 		// フォームID
@@ -21,7 +21,79 @@ namespace main
 		public const int FORMID_SUB = 1;
 		public const int FORMID_SP = 2;
 		public const int FORMID_TITLE = 3;
+		public const int FORMID_SELECT = 4;
+		public const int FORMID_SELECTAREA = 5;
+		public const int FORMID_SELECTSTAGE = 6;
 		public const int FORMID_QUEST = 7;
+		public const int FORMID_ENDING = 8;
+		public const int FORMID_ROOM = 9;
+		public const int FORMID_EQUIPMENT = 10;
+		public const int FORMID_RANK = 11;
+		public const int FORMID_DEBUG = 12;
+
+		//---------------------------
+		// 画面
+		//---------------------------
+		public const int VIEW_X = 0;
+		public const int VIEW_Y = 40;
+		public const int VIEW_W = 240;
+		public const int UNDER_WINDOW_H = 120;
+
+		//---------------------------
+		// 色
+		//---------------------------
+		public static int COLOR_WHITE = Graphics.GetColorOfRGB(255, 255, 255);
+		public static int COLOR_FONT_BLACK = Graphics.GetColorOfRGB(40, 24, 16);
+		public static int COLOR_TEXT_RED = Graphics.GetColorOfRGB(255, 64, 64);
+		public static int COLOR_TEXT_SKYBLIE = Graphics.GetColorOfRGB(128, 200, 255);
+		public static int COLOR_AQUA = Graphics.GetColorOfRGB(0, 255, 255);
+
+		//---------------------------
+		// セブ
+		//---------------------------
+		public const int RESSHOP_SEB_BG = 0;
+		public const int RESSHOP_SEB_BG_LONG = 1;
+		public const int RESSHOP_SEB_WINDOW = 2;
+		public const int RESSHOP_SEB_WINDOW_CANE = 3;
+		public const int RESSHOP_SEB_BUTTON = 4;
+		public const int RESSHOP_SEB_CURSOR_R = 5;
+		public const int RESSELECTSTAGE_SEB_SIGNBOARD = 0;
+		public const int RESSELECTSTAGE_SEB_STAGE_STR = 1;
+		public const int RESSELECT_SEB_GROUND = 0;
+		/** 人のボディセット */
+		public const int BODYSET_WALK = 0;
+		public const int BODYSET_HAPPY = 1;
+		public const int BODYSET_BUMP = 2;
+		public const int BODYSET_DIE = 3;
+		public const int ENEMYSET_WALK = 0;
+		public const int ENEMYSET_ATTACK = 1;
+		public const int ENEMYSET_FLEE = 2;
+		public const int ENEMYSET_HIT = 3;
+		public const int ENEMYSET_KNIGHT_WALK = 4;
+
+		//---------------------------
+		// 吹き出し
+		//---------------------------
+		public const int FUKIDASHI_SOUBICYU = 0;
+		public const int FUKIDASHI_DOKOIKU = 1;
+		public const int FUKIDASHI_STAGEHAKKEN = 2;
+		public const int FUKIDASHI_MATAKIMASU = 3;
+		public const int FUKIDASHI_ARIGATOU = 4;
+		public const int FUKIDASHI_KONNICHIHA = 5;
+		public const int FUKIDASHI_IRASSYAI = 6;
+
+		//---------------------------
+		// イベント
+		//---------------------------
+		public enum EVENT { W_SHOP = 130, W_SHOP_ALLSALE = 131 };
+
+		//---------------------------
+		// 持っている杖 haveWeapon_ の要素 {ID, 新しいか}
+		//---------------------------
+		public const int WEAPON_ID = 0;
+		public const int WEAPON_NEW = 1;
+		/** スタミナを全回復するのに要るクリスタル */
+		public const int NEED_CRYSTAL = 5;
 
 		//---------------------------
 		// リソース
@@ -39,9 +111,20 @@ namespace main
 		// サウンド
 		//---------------------------
 		public const int RESSOUND_BGM_MAIN_01 = 0;
+		public const int RESSOUND_BGM_MAIN_02 = 1;
+		public const int RESSOUND_BGM_BATTLE_00 = 2;
+		public const int RESSOUND_BGM_BATTLE_14 = 16;
+		public const int RESSOUND_JINGLE_CLEAR = 17;
+		public const int RESSOUND_JINGLE_GAMEOVER = 18;
 		public const int RESSOUND_SE_BUTTON = 20;
+		public const int RESSOUND_SE_ENEMY_ATTACK = 21;
+		public const int RESSOUND_SE_GET_COIN = 22;
+		public const int RESSOUND_SE_GET_CRYSTAL = 23;
+		public const int RESSOUND_SE_MAGIC_FIRE = 24;		// +1 アクア, +2 サンダー
+		public const int RESSOUND_SE_MAGIC_LONGPLESS = 27;
+		public const int RESSOUND_SE_RECOVERY = 28;
 		/** ループ再生するサウンド(BGM) */
-		public static int[] BGM = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18 };
+		public static int[] BGM = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 };
 
 		//---------------------------
 		// ソフトキーのラベル
@@ -60,6 +143,8 @@ namespace main
 		public const int SYSSAVEI_FLAG = 6;
 		public const int SYSSAVEL_STAMINA = 1;
 		public const int SYSSAVEL_STAMINA_TIME = 3;
+		public const int SYSSAVEL_HIGHSCORE = 2;
+		public const int SYSSAVEL_MONEY_HIGHSCORE = 4;
 		public const int SYSSAVEL_BOOT_COUNT = 7;
 		public static string[] defSysP_ = new string[] { "sys" };
 		public static int[] defSysI_ = new int[] { 100, 10, 0, 0, 2, 0, 0, 0 };
@@ -75,6 +160,10 @@ namespace main
 		/** お金, クリスタル, レベル */
 		public static long[] defSaveL_ = new long[] { 0, 10, 1, 0 };
 		public static string[] defSaveS_ = new string[] { "" };
+		/** 進行の文字列 */
+		public const int SAVES_PROGRESS = 0;
+		/** 魔女のキャラクターID */
+		public const int WITCH_ID = 7;
 		public static byte[][] defSaveB_ = new byte[][] { new byte[0] };
 
 		//---------------------------
@@ -96,6 +185,14 @@ namespace main
 		public ResourceManager resResident_;
 		public ResourceManager resEquipment_;
 		public ResourceManager resSound_;
+		public ResourceManager resShop_;
+		public ResourceManager resSelectStage_;
+		public ResourceManager resSelect_;
+		public ResourceManager resBg_;
+		public ResourceManager resQuest_;
+
+		/** 持っている杖 int[]{ID, 新しいか} */
+		public java.util.Vector haveWeapon_ = new java.util.Vector();
 
 		public string[] manualTexts_;
 		public static string[] talks_;
@@ -111,7 +208,12 @@ namespace main
 		/** フォーム(1つずつ使い回す) */
 		public FormBase frmTitle_;
 		public FormBase frmSelect_;
+		public FormBase frmSelectArea_;
+		public FormBase frmSelectStage_;
+		public FormBase frmQuest_;
+		public FormBase frmEnding_;
 
+		private System.Collections.Generic.List<int> alreadyEvents_ = new System.Collections.Generic.List<int>();
 		private System.Collections.Generic.List<int> se_ = new System.Collections.Generic.List<int>();
 		private int bgm_ = -1;
 		private string errorLog_ = "";
@@ -161,10 +263,12 @@ namespace main
 		public bool LoadGame()
 		{
 			save_ = new Property(defSaveP_, defSaveI_, defSaveL_, defSaveS_, defSaveB_);
+			haveWeapon_.RemoveAllElements();
 			try {
 				byte[] b = RecordStore.ReadRecord(0, 1 + currentSaveSlot_);
 				if (b != null && b.Length > 0) {
 					save_.Load(b);
+					LoadProgress(save_.strs[SAVES_PROGRESS]);
 					return true;
 				}
 			} catch (Exception e) {
@@ -172,12 +276,98 @@ namespace main
 					Log.Info(e);
 				}
 			}
+			// はじめは持っている杖を装備している
+			data.Character witch = characters_[WITCH_ID];
+			if (witch.equipCane_ >= 0) {
+				haveWeapon_.AddElement(new int[] { witch.equipCane_, 0 });
+			}
 			return false;
 		}
 
 		public void SaveGame()
 		{
+			save_.strs[SAVES_PROGRESS] = SaveProgress();
 			RecordStore.WriteRecord(0, 1 + currentSaveSlot_, save_.Save());
+		}
+
+		/** 進行(杖, キャラ, エリア, アイテム, 見たイベント)を文字列にする */
+		private string SaveProgress()
+		{
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			for (int i = 0; i < haveWeapon_.Size(); i++) {
+				int[] w = (int[]) haveWeapon_.ElementAt(i);
+				sb.Append("w," + w[WEAPON_ID] + "," + w[WEAPON_NEW] + "\n");
+			}
+			foreach (data.Character c in characters_) {
+				if (c != null) {
+					sb.Append("c," + c.id_ + "," + c.equipCane_ + "," + string.Join(",", c.witchExp_) + "," + string.Join(",", c.status_) + "\n");
+				}
+			}
+			foreach (data.AreaData a in areaData_) {
+				if (a == null) {
+					continue;
+				}
+				sb.Append("a," + a.id_ + "," + (a.found_ ? 1 : 0) + "," + a.arrivalStage_ + "," + string.Join(",", a.areaDetail_) + "\n");
+				for (int j = 0; j < a.GetStageNum(); j++) {
+					sb.Append("s," + a.id_ + "," + j + "," + string.Join(",", a.stageDetail_[j]) + "," + string.Join(",", a.stageTotalDamage_[j]) + "\n");
+				}
+			}
+			foreach (data.ItemData it in itemData_) {
+				if (it != null) {
+					sb.Append("i," + it.id_ + "," + it.state_ + "," + it.buyNum_ + "," + it.stock_ + "," + (it.new_ ? 1 : 0) + "\n");
+				}
+			}
+			foreach (int id in alreadyEvents_) {
+				sb.Append("e," + id + "\n");
+			}
+			return sb.ToString();
+		}
+
+		private void LoadProgress(string text)
+		{
+			alreadyEvents_.Clear();
+			foreach (string line in text.Split('\n')) {
+				if (line.Length == 0) {
+					continue;
+				}
+				string[] t = line.Split(',');
+				int[] v = new int[t.Length - 1];
+				for (int i = 0; i < v.Length; i++) {
+					v[i] = int.Parse(t[i + 1]);
+				}
+				switch (t[0]) {
+				case "w":
+					haveWeapon_.AddElement(new int[] { v[0], v[1] });
+					break;
+				case "c":
+					data.Character c = characters_[v[0]];
+					c.equipCane_ = v[1];
+					Array.Copy(v, 2, c.witchExp_, 0, c.witchExp_.Length);
+					Array.Copy(v, 2 + c.witchExp_.Length, c.status_, 0, c.status_.Length);
+					break;
+				case "a":
+					data.AreaData a = areaData_[v[0]];
+					a.found_ = v[1] == 1;
+					a.arrivalStage_ = v[2];
+					Array.Copy(v, 3, a.areaDetail_, 0, a.areaDetail_.Length);
+					break;
+				case "s":
+					int[] d = areaData_[v[0]].stageDetail_[v[1]];
+					Array.Copy(v, 2, d, 0, d.Length);
+					Array.Copy(v, 2 + d.Length, areaData_[v[0]].stageTotalDamage_[v[1]], 0, 2);
+					break;
+				case "i":
+					data.ItemData it = itemData_[v[0]];
+					it.state_ = v[1];
+					it.buyNum_ = v[2];
+					it.stock_ = v[3];
+					it.new_ = v[4] == 1;
+					break;
+				case "e":
+					alreadyEvents_.Add(v[0]);
+					break;
+				}
+			}
 		}
 
 		//==============================
@@ -303,6 +493,25 @@ namespace main
 			}
 		}
 
+		/** セブをゲージとして描く(幅wまで。負なら切らない) */
+		public void DrawSeb(Graphics g, int x, int y, Seb seb, Image[] img, int frame, int value, int max, int h, int w)
+		{
+			short[] r = seb.GetBoundingRect(frame);
+			g.ClipRect(x + r[0], y + r[1], w < 0 ? r[2] : w, h < 0 ? r[3] : h, true);
+			try {
+				seb.DrawFrame(g, x, y, img, frame, -1);
+			} finally {
+				g.PopClip();
+			}
+		}
+
+		/** セブをscale(%)で拡大縮小して描く */
+		public void DrawSebScale(Graphics g, int x, int y, Seb seb, int frame, int scale)
+		{
+			short[] r = seb.GetBoundingRect(frame);
+			DrawSebScale(g, x, y, seb, frame, r[2] * scale / 100, r[3] * scale / 100);
+		}
+
 		/** セブを幅w・高さhに拡大縮小して描く */
 		public void DrawSebScale(Graphics g, int x, int y, Seb seb, int frame, int w, int h)
 		{
@@ -316,6 +525,242 @@ namespace main
 			} finally {
 				g.SetMatrix(old);
 			}
+		}
+
+		//==============================
+		// お金・クリスタル・スタミナ
+		//==============================
+		public void SubMoney(int n)
+		{
+			save_.lngs[0] = System.Math.Max(0, save_.lngs[0] - n);
+		}
+
+		public bool CheckCrystal(int n)
+		{
+			return save_.lngs[1] >= n;
+		}
+
+		public void AddCrystal(int n)
+		{
+			save_.lngs[1] += n;
+		}
+
+		public void SubCrystal(int n)
+		{
+			save_.lngs[1] = System.Math.Max(0, save_.lngs[1] - n);
+		}
+
+		public long GetStamina()
+		{
+			return sysSave_.lngs[SYSSAVEL_STAMINA];
+		}
+
+		public void UseStamina(int n)
+		{
+			if (sysSave_.lngs[SYSSAVEL_STAMINA] >= GetStaminaMax()) {
+				sysSave_.lngs[SYSSAVEL_STAMINA_TIME] = JSystem.CurrentTimeMillis();
+			}
+			sysSave_.lngs[SYSSAVEL_STAMINA] = System.Math.Max(0, sysSave_.lngs[SYSSAVEL_STAMINA] - n);
+			SaveSystem();
+		}
+
+		//==============================
+		// ハイスコア
+		//==============================
+		public long GetHighScore()
+		{
+			return sysSave_.lngs[SYSSAVEL_HIGHSCORE];
+		}
+
+		public long GetMoneyHighScore()
+		{
+			return sysSave_.lngs[SYSSAVEL_MONEY_HIGHSCORE];
+		}
+
+		/** ランキングに送ったハイスコア */
+		public long GetNetHighScore()
+		{
+			return GetHighScore();
+		}
+
+		public long GettMoneyNetHighScore()
+		{
+			return GetMoneyHighScore();
+		}
+
+		//==============================
+		// イベント
+		//==============================
+		/** 見たことのあるイベントか */
+		public bool CheckAlreadyEvent(int id)
+		{
+			return alreadyEvents_.Contains(id);
+		}
+
+		/** イベントの会話を見せる(一度だけ) */
+		public SubForm ExecEvent(int id)
+		{
+			if (!alreadyEvents_.Contains(id)) {
+				alreadyEvents_.Add(id);
+			}
+			if (id >= eventData_.Length || eventData_[id] == null) {
+				return null;
+			}
+			SubForm talk = new SubForm(SubForm.TYPE_TALK);
+			talk.SetEvent(eventData_[id]);
+			MyFormBase top = (MyFormBase) FormManager.GetInstance().GetTopForm();
+			top.Push(talk);
+			return talk;
+		}
+
+		/** スクリプトを実行する (weapon N: 杖Nを手に入れる) */
+		public SubForm ExecuteScript(string script, bool save, SubForm talk, string arg, int line)
+		{
+			foreach (string cmd in script.Split(';')) {
+				string[] t = cmd.Trim().Split(' ');
+				if (t[0] == "weapon") {
+					haveWeapon_.AddElement(new int[] { int.Parse(t[1]), 1 });
+				}
+			}
+			if (save) {
+				SaveGame();
+			}
+			return talk;
+		}
+
+		//==============================
+		// 描画
+		//==============================
+		/** 縦の短い画面か */
+		public bool IsLowAspect()
+		{
+			surface.GameView view = surface.GameView.GetInstance();
+			return view.GetGameHeight() * 10 / view.GetGameWidth() < 15;
+		}
+
+		/** モーションの絵の番号 */
+		public int GetCharaMotionFrame(int motion, int count)
+		{
+			return motion * 4 + (count / 4) % 4;
+		}
+
+		public int GetEnemyMotionFrame(int motion, int count)
+		{
+			return motion * 4 + (count / 4) % 4;
+		}
+
+		/** 人を描く(scaleは%) */
+		public void DrawScaledHuman(Graphics g, int x, int y, int bodySet, int frame, int charId, int scale)
+		{
+			ResourceManager res = charId == WITCH_ID ? resChara_ : resEnemy_;
+			Seb seb = res.seb[bodySet % res.seb.Length];
+			DrawScaledSprites(g, x, y, seb, res.img, frame % seb.GetMaxFrame(), scale);
+		}
+
+		/** セブを拡大縮小して描く(scaleは%) */
+		public void DrawScaledSprites(Graphics g, int x, int y, Seb seb, Image[] img, int frame, int scale)
+		{
+			Matrix old = g.GetMatrix(null);
+			Matrix m = g.GetMatrix(null);
+			m.PostScale(scale / 100f, scale / 100f, x, y);
+			g.SetMatrix(m);
+			try {
+				seb.DrawFrame(g, x, y, img, frame, -1);
+			} finally {
+				g.SetMatrix(old);
+			}
+		}
+
+		/** 数字を描く(絵が無いので文字で) */
+		public void DrawNumImage(Graphics g, int seb, long num, int x, int y)
+		{
+			DrawNumImage(g, seb, num, x, y, 0, 17);
+		}
+
+		public void DrawNumImage(Graphics g, int seb, long num, int x, int y, int space, int anchor)
+		{
+			g.DrawString(string.Empty + num, x, y, anchor);
+		}
+
+		/** 吹き出し */
+		public void DrawFukidashi(Graphics g, int x, int y, int id, int frame)
+		{
+			g.DrawString(talks_[id].Trim(), x, y, 33);
+		}
+
+		/** HPなどのゲージ */
+		public void DrawGauge(Graphics g, int x, int y, int w, int value, int max, int attribute)
+		{
+			g.SetColor(COLOR_FONT_BLACK);
+			g.FillRect(x, y, w, 3);
+			g.SetColor(attribute == 0 ? COLOR_TEXT_RED : (attribute == 1 ? COLOR_AQUA : COLOR_WHITE));
+			g.FillRect(x, y, w * Clamp(value, 0, max) / System.Math.Max(1, max), 3);
+		}
+
+		/** 上のバー(お金, スタミナ; クエスト中はHPとMP) */
+		public void DrawTopBar(Graphics g, bool money, bool stamina)
+		{
+			g.SetColor(COLOR_WHITE);
+			if (money) {
+				g.DrawString(MyFormBase.YEN(save_.lngs[0]), 4, 4, 20);
+			}
+			if (stamina) {
+				g.DrawString("スタミナ " + GetStamina() + "/" + GetStaminaMax(), 236, 4, 24);
+			}
+		}
+
+		public void DrawTopBar(Graphics g, bool money, bool stamina, int hp, int mp)
+		{
+			DrawTopBar(g, money, stamina);
+			data.Character witch = characters_[WITCH_ID];
+			g.DrawString("HP " + hp + "/" + witch.GetStatus(0) + " MP " + mp + "/" + witch.GetStatus(1), 4, 18, 20);
+		}
+
+		/** レベルとお金 */
+		public void DrawStatusBar(Graphics g, int x, int y)
+		{
+			g.SetColor(COLOR_WHITE);
+			g.DrawString("Lv" + save_.lngs[2] + " " + MyFormBase.YEN(save_.lngs[0]), x, y, 20);
+		}
+
+		/** クリスタルの数 */
+		public void DrawCrystalBar(Graphics g, int x, int y)
+		{
+			g.SetColor(COLOR_WHITE);
+			g.DrawString("クリスタル " + save_.lngs[1], x, y, 20);
+		}
+
+		/** ハイスコア */
+		public void DrawScoreBar(Graphics g, int x, int y)
+		{
+			g.SetColor(COLOR_WHITE);
+			g.DrawString("ハイスコア " + GetHighScore(), x - 4, y, 24);
+		}
+
+		/** 画面の真ん中に窓を描く */
+		public void DrawWindow(Graphics g, int w, int h, int type, string title)
+		{
+			surface.GameView view = surface.GameView.GetInstance();
+			int x = (view.GetGameWidth() - w) / 2, y = (view.GetGameHeight() - h) / 2;
+			g.SetColor(COLOR_FONT_BLACK);
+			g.FillRect(x, y, w, h);
+			g.SetColor(COLOR_WHITE);
+			g.DrawString(title, x + w / 2, y + 4, 17);
+		}
+
+		/** コマンドを描き, その矩形を返す */
+		public int[] DrawCommand(Graphics g, string str, int x, int y, int anchor, bool active, int margin, bool cursor, MyFormBase form, int loopCounter)
+		{
+			Font font = g.GetFont(null);
+			int w = font.StringWidth(str) + margin * 2, h = 12 + margin * 2;
+			if ((anchor & 1) != 0) {
+				x -= w / 2;
+			} else if ((anchor & 8) != 0) {
+				x -= w;
+			}
+			g.SetColor(active ? COLOR_WHITE : COLOR_FONT_BLACK);
+			g.DrawString((cursor && (loopCounter / 8) % 2 == 0 ? "▶" : string.Empty) + str, x + margin, y + margin, 20);
+			return new int[] { x, y, w, h };
 		}
 
 		//==============================
@@ -369,6 +814,46 @@ namespace main
 		public static int ClampMax(int v, int max)
 		{
 			return v > max ? max : v;
+		}
+
+		public static float Clamp(float v, float min, float max)
+		{
+			return v < min ? min : (v > max ? max : v);
+		}
+
+		public static float ClampMax(float v, float max)
+		{
+			return v > max ? max : v;
+		}
+
+		public static float ClampMin(float v, float min)
+		{
+			return v < min ? min : v;
+		}
+
+		public static int ClampMin(int v, int min)
+		{
+			return v < min ? min : v;
+		}
+
+		public static long ClampMax(long v, long max)
+		{
+			return v > max ? max : v;
+		}
+
+		public static long ClampMin(long v, long min)
+		{
+			return v < min ? min : v;
+		}
+
+		public static int Random(int n)
+		{
+			return Util.Random(n);
+		}
+
+		public int[] IntegerVectorToIntAry(java.util.Vector v)
+		{
+			return Util.IntegerVectorToIntAry(v);
 		}
 	}
 }

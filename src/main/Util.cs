@@ -18,5 +18,30 @@ namespace main
 		{
 			return System.Array.IndexOf(array, value);
 		}
+
+		/** 配列の2つの要素を入れ替える */
+		public static void ArrayChange(int[] array, int a, int b)
+		{
+			int t = array[a];
+			array[a] = array[b];
+			array[b] = t;
+		}
+
+		/** JIntegerのVectorをint配列にする */
+		public static int[] IntegerVectorToIntAry(java.util.Vector v)
+		{
+			int[] a = new int[v.Size()];
+			for (int i = 0; i < a.Length; i++) {
+				a[i] = ((java.lang.JInteger) v.ElementAt(i)).IntValue();
+			}
+			return a;
+		}
+
+		/** 0からtoへframesフレームかけて動く値に、高さheightの山を足す */
+		public static int Easing2(int to, int height, int frames, int frame, int power)
+		{
+			float p = frames <= 0 ? 1 : System.Math.Clamp((float) frame / frames, 0, 1);
+			return kairo.unity.graph.Graph.Easing(0, to, frames, frame, power) - (int) (height * 4 * p * (1 - p));
+		}
 	}
 }

@@ -55,5 +55,33 @@ namespace system
 		{
 			return friendId_.ToString();
 		}
+
+		/** ゲームデータを送る(読むレコードは中身が返る) */
+		public GameDataRecord ConnectGameData(GameDataRecord data)
+		{
+			return GameServer.Send(friendId_, data);
+		}
+
+		public GameDataRecord[] ConnectGameData(GameDataRecord[] data)
+		{
+			GameDataRecord[] result = new GameDataRecord[data.Length];
+			for (int i = 0; i < data.Length; i++) {
+				result[i] = ConnectGameData(data[i]);
+			}
+			return result;
+		}
+
+		/** keyの値がvalueに近いゲームデータを探す(range: 下,上の幅%) */
+		public GameDataRecord[] ConnectGameDataSearch(string fields, string where, string order, string key, long value, long min, long max, string range, int option)
+		{
+			string[] r = range.Split(',');
+			return GameServer.Search(fields, where, key, value, int.Parse(r[0]), int.Parse(r[1]));
+		}
+
+		/** keyの値の順位 */
+		public GameDataRecord[][] ConnectGameDataRanking(string friendId, string fields, string where, string key, string count, bool descending, string option)
+		{
+			return GameServer.Ranking(int.Parse(friendId), fields, where, key, int.Parse(count), descending);
+		}
 	}
 }
