@@ -221,6 +221,9 @@ namespace main
 		private AppData()
 		{
 			frmTitle_ = new TitleForm();
+			frmSelectStage_ = new SelectStageForm();
+			frmQuest_ = new QuestForm();
+			frmEnding_ = new EndingForm();
 		}
 
 		public static AppData GetInstance()
