@@ -17,8 +17,9 @@ namespace main
 		public const int OBJECT_STATE_TO_DIE = 7;
 		public const int OBJECT_STATE_EAT = 8;
 
-		// 探索モード
-		public const int EXPLOERE_MODE_FIELD = 1;
+		// 探索モード (apdat_.exploreMode_: 1 開始, 2 探索・戦闘, 5 宝箱, 6 ゲームオーバー, 7 クリア)
+		/** クリア後, 魔女が歩いて去るフィールド */
+		public const int EXPLOERE_MODE_FIELD = 7;
 		public const int EXPLOERE_MODE_EVENT = 2;
 		public const int EXPLOERE_MODE_DIE = 6;
 
