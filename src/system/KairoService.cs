@@ -71,7 +71,7 @@ namespace system
 			return result;
 		}
 
-		/** keyの値がvalueに近いゲームデータを探す(range: 下,上の幅%) */
+		/** keyの値がvalueに近いゲームデータを探す(range: value以下, より上から近い順に取る件数) */
 		public GameDataRecord[] ConnectGameDataSearch(string fields, string where, string order, string key, long value, long min, long max, string range, int option)
 		{
 			string[] r = range.Split(',');

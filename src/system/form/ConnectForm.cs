@@ -9,6 +9,9 @@ namespace system.form
 	{
 		public static void DrawConnect(Graphics g)
 		{
+			global::surface.GameView view = global::surface.GameView.GetInstance();
+			g.SetColor(255, 255, 255);
+			g.DrawString(KairoText.LT("通信中..."), view.GetGameWidth() / 2, view.GetGameHeight() / 2, 2 | 32);
 		}
 	}
 }

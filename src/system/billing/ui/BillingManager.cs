@@ -1,3 +1,5 @@
+using kairo.unity.system;
+
 namespace system.billing.ui
 {
 	//==============================
@@ -15,11 +17,12 @@ namespace system.billing.ui
 			return instance_;
 		}
 
-		/** 購入を復元する */
+		/** 購入を復元する。復元したものがあればtrue */
 		public bool CallRestoreFlow(out string message)
 		{
-			message = string.Empty;
-			return false;
+			string[] items = Store.Restore();
+			message = KairoText.LT(items.Length > 0 ? "購入を復元しました" : "復元できる購入はありませんでした");
+			return items.Length > 0;
 		}
 	}
 }

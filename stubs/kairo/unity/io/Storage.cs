@@ -16,16 +16,26 @@ namespace kairo.unity.io {
 		}
 	}
 
-	/** No network: no request is ever made, so there is no error code and no error text. */
+	/** No network: an error code and text only after a stand-in call failed (the game server's test switch). */
 	public class Http {
+		private static int errorCode_;
+		private static string errorText_ = string.Empty;
+
+		internal static void SetError(int code, string text) {
+			errorCode_ = code;
+			errorText_ = text;
+		}
 		public static int GetErrorCode() {
-			return 0;
+			return errorCode_;
 		}
 		public static string GetErrorText() {
-			return string.Empty;
+			return errorText_;
 		}
+		/** エラーの文字列を返して消す */
 		public static string PopErrorText() {
-			return string.Empty;
+			string text = errorText_;
+			SetError(0, string.Empty);
+			return text;
 		}
 	}
 }

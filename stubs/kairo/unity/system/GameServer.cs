@@ -15,11 +15,13 @@ namespace kairo.unity.system {
 		private static List<GameDataRecord> records_ = new List<GameDataRecord>();
 		private static Dictionary<int, string[]> users_ = new Dictionary<int, string[]>();
 		private static int lastFriendId_;
+		private static object[] fail_;
 		private static Regex expr_ = new Regex(@"^\s*(v\w*)\s*([+-])\s*(\d+)\s*$");
 
 		/** ユーザーを登録して、新しいフレンドID(1から)を返す */
 		public static int AddUser(string name, string country) {
 			lock (lock_) {
+				CheckFail();
 				int id = ++lastFriendId_;
 				users_[id] = new string[] { name, country };
 				return id;
@@ -33,6 +35,7 @@ namespace kairo.unity.system {
 		public static GameDataRecord Send(int friendId, GameDataRecord request) {
 			int fid = request.GetFriendId() != 0 ? request.GetFriendId() : friendId;
 			lock (lock_) {
+				CheckFail();
 				GameDataRecord stored = records_.Find(r => r.GetFriendId() == fid && r.GetNumber() == request.GetNumber());
 				if (request.values_.Count > 0) {
 					if (stored == null && request.IsCreate()) {
@@ -62,6 +65,7 @@ namespace kairo.unity.system {
 		 */
 		public static GameDataRecord[] Search(string fields, string where, string key, long value, int below, int above) {
 			lock (lock_) {
+				CheckFail();
 				List<GameDataRecord> hits = Filter(where);
 				List<GameDataRecord> low = hits.FindAll(r => GameDataRecord.ToLong(Field(r, key)) <= value);
 				List<GameDataRecord> high = hits.FindAll(r => GameDataRecord.ToLong(Field(r, key)) > value);
@@ -84,6 +88,7 @@ namespace kairo.unity.system {
 		 */
 		public static GameDataRecord[][] Ranking(int friendId, string fields, string where, string key, int count, bool descending) {
 			lock (lock_) {
+				CheckFail();
 				List<GameDataRecord> hits = Filter(where);
 				hits.Sort((a, b) => {
 					int c = GameDataRecord.ToLong(Field(a, key)).CompareTo(GameDataRecord.ToLong(Field(b, key)));
@@ -110,12 +115,18 @@ namespace kairo.unity.system {
 			}
 		}
 
-		/** すべてのユーザーとレコードを消す */
-		public static void Clear() {
+		/** テストだけが呼ぶ: 次の呼び出しを失敗させる(Http のエラーは code と text) */
+		public static void FailNextForTest(int code, string text) {
 			lock (lock_) {
-				records_.Clear();
-				users_.Clear();
-				lastFriendId_ = 0;
+				fail_ = new object[] { code, text };
+			}
+		}
+		private static void CheckFail() {
+			object[] f = fail_;
+			fail_ = null;
+			if (f != null) {
+				kairo.unity.io.Http.SetError((int) f[0], (string) f[1]);
+				throw new System.IO.IOException((string) f[1]);
 			}
 		}
 
