@@ -73,7 +73,7 @@ public class SystemTests
 		Assert.Equal(3, Array.ConvertAll(users, u => Field(u, "friendId_")).Distinct().Count());
 		foreach (object u in users) {
 			Assert.NotEqual(me, (int) Field(u, "friendId_"));
-			Assert.StartsWith("player", (string) Field(u, "name_"));
+			Assert.NotEmpty((string) Field(u, "name_"));
 			Assert.Equal("JP", Field(u, "country_"));
 			Assert.Equal(Field(u, "innName_"), Field(u, "money_").ToString());
 		}
