@@ -156,7 +156,8 @@ namespace main
 		// ゲームセーブ(ストア0のレコード1+スロット)
 		//---------------------------
 		public static string[] defSaveP_ = new string[] { "save" };
-		public static int[] defSaveI_ = new int[20];
+		/** [8] エリア, [9] ステージ, [10] 街の魔女のX, [11] 魔女の向き, [15] デバッグ表示, [16] 計算式 */
+		public static int[] defSaveI_ = new int[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 40, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
 		/** お金, クリスタル, レベル */
 		public static long[] defSaveL_ = new long[] { 0, 10, 1, 0 };
 		public static string[] defSaveS_ = new string[] { "" };
@@ -221,6 +222,8 @@ namespace main
 		private AppData()
 		{
 			frmTitle_ = new TitleForm();
+			frmSelect_ = new SelectForm();
+			frmSelectArea_ = new SelectAreaForm();
 			frmSelectStage_ = new SelectStageForm();
 			frmQuest_ = new QuestForm();
 			frmEnding_ = new EndingForm();
@@ -267,6 +270,7 @@ namespace main
 		{
 			save_ = new Property(defSaveP_, defSaveI_, defSaveL_, defSaveS_, defSaveB_);
 			haveWeapon_.RemoveAllElements();
+			alreadyEvents_.Clear();
 			try {
 				byte[] b = RecordStore.ReadRecord(0, 1 + currentSaveSlot_);
 				if (b != null && b.Length > 0) {
@@ -317,7 +321,7 @@ namespace main
 			}
 			foreach (data.ItemData it in itemData_) {
 				if (it != null) {
-					sb.Append("i," + it.id_ + "," + it.state_ + "," + it.buyNum_ + "," + it.stock_ + "," + (it.new_ ? 1 : 0) + "\n");
+					sb.Append("i," + it.id_ + "," + it.state_ + "," + it.buyNum_ + "," + it.stock_ + "," + (it.new_ ? 1 : 0) + "," + it.saleNum_ + "\n");
 				}
 			}
 			foreach (int id in alreadyEvents_) {
@@ -328,7 +332,6 @@ namespace main
 
 		private void LoadProgress(string text)
 		{
-			alreadyEvents_.Clear();
 			foreach (string line in text.Split('\n')) {
 				if (line.Length == 0) {
 					continue;
@@ -365,6 +368,7 @@ namespace main
 					it.buyNum_ = v[2];
 					it.stock_ = v[3];
 					it.new_ = v[4] == 1;
+					it.saleNum_ = v[5];
 					break;
 				case "e":
 					alreadyEvents_.Add(v[0]);
@@ -605,6 +609,7 @@ namespace main
 		{
 			if (!alreadyEvents_.Contains(id)) {
 				alreadyEvents_.Add(id);
+				SaveGame();
 			}
 			if (id >= eventData_.Length || eventData_[id] == null) {
 				return null;
@@ -677,7 +682,7 @@ namespace main
 		/** 数字を描く(絵が無いので文字で) */
 		public void DrawNumImage(Graphics g, int seb, long num, int x, int y)
 		{
-			DrawNumImage(g, seb, num, x, y, 0, 17);
+			DrawNumImage(g, seb, num, x, y, 0, 1);
 		}
 
 		public void DrawNumImage(Graphics g, int seb, long num, int x, int y, int space, int anchor)
@@ -688,7 +693,7 @@ namespace main
 		/** 吹き出し */
 		public void DrawFukidashi(Graphics g, int x, int y, int id, int frame)
 		{
-			g.DrawString(talks_[id].Trim(), x, y, 33);
+			g.DrawString(talks_[id].Trim(), x, y, 34);
 		}
 
 		/** HPなどのゲージ */
@@ -705,10 +710,10 @@ namespace main
 		{
 			g.SetColor(COLOR_WHITE);
 			if (money) {
-				g.DrawString(MyFormBase.YEN(save_.lngs[0]), 4, 4, 20);
+				g.DrawString(MyFormBase.YEN(save_.lngs[0]), 4, 4, 1);
 			}
 			if (stamina) {
-				g.DrawString("スタミナ " + GetStamina() + "/" + GetStaminaMax(), 236, 4, 24);
+				g.DrawString("スタミナ " + GetStamina() + "/" + GetStaminaMax(), 236, 4, 4);
 			}
 		}
 
@@ -716,39 +721,38 @@ namespace main
 		{
 			DrawTopBar(g, money, stamina);
 			data.Character witch = characters_[WITCH_ID];
-			g.DrawString("HP " + hp + "/" + witch.GetStatus(0) + " MP " + mp + "/" + witch.GetStatus(1), 4, 18, 20);
+			g.DrawString("HP " + hp + "/" + witch.GetStatus(0) + " MP " + mp + "/" + witch.GetStatus(1), 4, 18, 1);
 		}
 
 		/** レベルとお金 */
 		public void DrawStatusBar(Graphics g, int x, int y)
 		{
 			g.SetColor(COLOR_WHITE);
-			g.DrawString("Lv" + save_.lngs[2] + " " + MyFormBase.YEN(save_.lngs[0]), x, y, 20);
+			g.DrawString("Lv" + save_.lngs[2] + " " + MyFormBase.YEN(save_.lngs[0]), x, y, 1);
 		}
 
 		/** クリスタルの数 */
 		public void DrawCrystalBar(Graphics g, int x, int y)
 		{
 			g.SetColor(COLOR_WHITE);
-			g.DrawString("クリスタル " + save_.lngs[1], x, y, 20);
+			g.DrawString("クリスタル " + save_.lngs[1], x, y, 1);
 		}
 
 		/** ハイスコア */
 		public void DrawScoreBar(Graphics g, int x, int y)
 		{
 			g.SetColor(COLOR_WHITE);
-			g.DrawString("ハイスコア " + GetHighScore(), x - 4, y, 24);
+			g.DrawString("ハイスコア " + GetHighScore(), x - 4, y, 4);
 		}
 
-		/** 画面の真ん中に窓を描く */
+		/** 240x240の枠の真ん中に窓を描く */
 		public void DrawWindow(Graphics g, int w, int h, int type, string title)
 		{
-			surface.GameView view = surface.GameView.GetInstance();
-			int x = (view.GetGameWidth() - w) / 2, y = (view.GetGameHeight() - h) / 2;
+			int x = (240 - w) / 2, y = (240 - h) / 2;
 			g.SetColor(COLOR_FONT_BLACK);
 			g.FillRect(x, y, w, h);
 			g.SetColor(COLOR_WHITE);
-			g.DrawString(title, x + w / 2, y + 4, 17);
+			g.DrawString(title, x + w / 2, y + 4, 2);
 		}
 
 		/** コマンドを描き, その矩形を返す */
@@ -756,13 +760,13 @@ namespace main
 		{
 			Font font = g.GetFont(null);
 			int w = font.StringWidth(str) + margin * 2, h = 12 + margin * 2;
-			if ((anchor & 1) != 0) {
+			if ((anchor & 2) != 0) {
 				x -= w / 2;
-			} else if ((anchor & 8) != 0) {
+			} else if ((anchor & 4) != 0) {
 				x -= w;
 			}
 			g.SetColor(active ? COLOR_WHITE : COLOR_FONT_BLACK);
-			g.DrawString((cursor && (loopCounter / 8) % 2 == 0 ? "▶" : string.Empty) + str, x + margin, y + margin, 20);
+			g.DrawString((cursor && (loopCounter / 8) % 2 == 0 ? "▶" : string.Empty) + str, x + margin, y + margin, 1);
 			return new int[] { x, y, w, h };
 		}
 

@@ -289,6 +289,13 @@ namespace kairo.unity.surface {
 		}
 		private void Dispatch(TouchEvent e) {
 			events_.Add(e);
+			if (e.component.id == GamePad.ID_SOFTKEY) {
+				// ゲームパッドのソフトキー: タップでそのキーを押す
+				if (e.type == 5) {
+					Canvas.GetInstance().KeyClick(e.component.value);
+				}
+				return;
+			}
 			OnTouchEvent(e);
 		}
 	}
@@ -319,7 +326,7 @@ namespace kairo.unity.surface {
 		}
 	}
 
-	/** 仮想ゲームパッド(このスタンドインでは重ね表示のみで、ソフトキーのラベルだけを描く) */
+	/** 仮想ゲームパッド(このスタンドインでは重ね表示のみで、ソフトキーのラベルだけを描き、ゲーム画面に重なるそのタッチを登録する) */
 	public class GamePad : SurfaceBase {
 		public const int MODE_FULL = 0;
 		public const int MODE_PLAIN = 1;
@@ -327,6 +334,8 @@ namespace kairo.unity.surface {
 		public static int SIZE_FULL = 160;
 		public static int SIZE_PLAIN = 65;
 		public static int SIZE_PLAIN_MIN = 40;
+		/** ゲーム画面に重ねて登録するソフトキーのタッチのID(値はキー) */
+		public const int ID_SOFTKEY = -1;
 		private static GamePad instance_;
 		private int mode_ = MODE_OVERLAP;
 		public bool visibleTouchRange_;
@@ -341,7 +350,7 @@ namespace kairo.unity.surface {
 		public static void Load(kairo.unity.util.JarInflater jar) {
 		}
 		public int GetMode() { return mode_; }
-		/** 一番上のフォームのソフトキーのラベルを、ゲーム画面の下の左右に描く */
+		/** 一番上のフォームのソフトキーのラベルを、ゲーム画面の下の左右に描き、タップでそのキーを押せるようにする */
 		public override void Draw(Graphics g) {
 			FormBase top = IApplication.GetCurrentApp().GetFormManager().GetTopForm();
 			SurfaceBase view = Canvas.GetInstance().GetSurfaceManager().GetGameSurface();
@@ -353,11 +362,15 @@ namespace kairo.unity.surface {
 			g.Scale(view.GetScaleRatio());
 			string left = top.GetSoftLabel(0);
 			string right = top.GetSoftLabel(1);
+			int lw = g.GetFont(null).StringWidth(left) + 8;
+			int rw = g.GetFont(null).StringWidth(right) + 8;
 			if (!string.IsNullOrEmpty(left)) {
 				g.DrawString(left, 2, h - 14);
+				view.AddTouchComponent(ID_SOFTKEY, 0, h - 16, lw, 16, 1 << 21, null);
 			}
 			if (!string.IsNullOrEmpty(right)) {
 				g.DrawString(right, w - 2 - g.GetFont(null).StringWidth(right), h - 14);
+				view.AddTouchComponent(ID_SOFTKEY, w - rw, h - 16, rw, 16, 1 << 22, null);
 			}
 			g.Scale(100);
 		}

@@ -7,7 +7,7 @@ namespace kairo.unity.ui {
 		}
 		/**
 		 * textを(x, y, w, h)の枠に、改行("\n"か"<br>")と幅wの折り返しで並べる。
-		 * anchorは Graphics.DrawString と同じ(1=左 2=中央 4=右, 32=上下中央)。color と flags は描かないので使わない。
+		 * anchorは Graphics.DrawString と同じ(1=左 2=中央 4=右, 32=上下中央)。color と flags、色の指定は描かないので使わない。
 		 */
 		public static void Draw(Graphics g, string text, int x, int y, int w, int h, int color, int flags, int anchor) {
 			if (string.IsNullOrEmpty(text)) {
@@ -15,6 +15,8 @@ namespace kairo.unity.ui {
 			}
 			Font font = g.GetFont(null);
 			List<string> lines = new List<string>();
+			// 色の指定(<co=rrggbb>…</co>)は描かないので外す
+			text = System.Text.RegularExpressions.Regex.Replace(text, "</?co[^>]*>", string.Empty);
 			foreach (string line in text.Replace("<br>", "\n").Split('\n')) {
 				string rest = line;
 				while (w > 0 && rest.Length > 1 && font.StringWidth(rest) > w) {
