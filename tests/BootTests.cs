@@ -103,7 +103,7 @@ public class BootTests
 		}
 	}
 
-	static Property SavedSystem()
+	public static Property SavedSystem()
 	{
 		Property saved = new Property(AppData.defSysP_, AppData.defSysI_, AppData.defSysL_, AppData.defSysS_, AppData.defSysB_);
 		saved.Load(RecordStore.ReadRecord(0, 0));

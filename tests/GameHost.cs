@@ -5,6 +5,7 @@ using kairo.unity.form;
 using kairo.unity.io;
 using kairo.unity.surface;
 using kairo.unity.ui;
+using kairo.unity.util;
 using Xunit;
 
 // Every test drives the one game instance of the process: run them one after another.
@@ -17,6 +18,7 @@ public class GameCollection
 public class GameHost
 {
 	public main.MyApplication app_;
+	public string folder_;
 	public List<string> dialogs_ = new List<string>();
 
 	public static string NewFolder()
@@ -28,6 +30,7 @@ public class GameHost
 
 	public GameHost(string saveFolder)
 	{
+		folder_ = saveFolder;
 		RecordStore.SetSaveFolder(saveFolder);
 		Dialog.Shown = (title, text, answer) => dialogs_.Add(text);
 		app_ = new main.MyApplication();
@@ -68,17 +71,67 @@ public class GameHost
 	{
 		Graphics.DrawnString s = app_.GetGraphics().GetDrawnStrings().Find(d => d.text.Contains(text));
 		Assert.NotNull(s);
+		Tap(s.x + s.width / 2, s.y + s.height / 2);
+	}
+
+	/** Touches the game screen at x, y and runs the frames the touch takes. */
+	public void Tap(int x, int y)
+	{
 		SurfaceBase view = Canvas.GetInstance().GetSurfaceManager().GetGameSurface();
-		view.TouchDown(s.x + s.width / 2, s.y + s.height / 2);
+		view.TouchDown(x, y);
 		app_.Frame();
-		view.TouchUp(s.x + s.width / 2, s.y + s.height / 2);
+		view.TouchUp(x, y);
 		app_.Frame();
 		app_.Frame();
+	}
+
+	/** Touches the centre of the touch component of the last frame with that id and value. */
+	public void TapTouch(int id, int value)
+	{
+		SurfaceBase view = Canvas.GetInstance().GetSurfaceManager().GetGameSurface();
+		TouchComponent c = null;
+		for (int i = 0; i < view.GetComponentLength(); i++) {
+			if (view.GetComponent(i).id == id && view.GetComponent(i).value == value) {
+				c = view.GetComponent(i);
+			}
+		}
+		Assert.NotNull(c);
+		Tap(c.x + c.width / 2, c.y + c.height / 2);
+	}
+
+	public void Frames(int n)
+	{
+		for (int i = 0; i < n; i++) {
+			app_.Frame();
+		}
 	}
 
 	public void Key(int key)
 	{
 		Canvas.GetInstance().KeyClick(key);
 		app_.Frame();
+	}
+
+	/** A new game from a fresh save folder: agrees to the terms, starts at the title and closes the town's first talk. */
+	public static GameHost Town()
+	{
+		GameHost host = new GameHost(NewFolder());
+		host.ReachTerms();
+		host.Key(1 << 20);
+		host.RunUntil(() => host.Top() is form.TitleForm);
+		host.Key(1 << 20);
+		host.RunUntil(() => host.Top() is form.SubForm);
+		host.Key(1 << 20);
+		host.Key(1 << 20);
+		host.RunUntil(() => host.Top() is form.SelectForm && host.Strings().Count > 0);
+		return host;
+	}
+
+	/** The game save as it is in the save folder. */
+	public static Property SavedGame()
+	{
+		Property p = new Property(main.AppData.defSaveP_, main.AppData.defSaveI_, main.AppData.defSaveL_, main.AppData.defSaveS_, main.AppData.defSaveB_);
+		p.Load(RecordStore.ReadRecord(0, 1));
+		return p;
 	}
 }
