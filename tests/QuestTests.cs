@@ -160,6 +160,9 @@ public class QuestTests
 		Property game = GameHost.SavedGame();
 		Assert.Equal(money, game.lngs[0]);
 		Assert.Equal(2, game.lngs[2]);
+		data.Character witch = apdat_.characters_[AppData.WITCH_ID];
+		Assert.True(witch.status_[0] > 30);
+		Assert.Contains("c,7," + witch.equipCane_ + "," + string.Join(",", witch.witchExp_) + "," + string.Join(",", witch.status_) + "\n", game.strs[0]);
 		Assert.Contains("a,0,1,2,1,1,0,2," + exp + "," + money + "\n", game.strs[0]);
 		Assert.Contains("s,0,0,1,1,0,2," + exp + "," + money + ",1," + total + "\n", game.strs[0]);
 		Property sys = SavedSystem();
