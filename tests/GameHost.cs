@@ -33,6 +33,8 @@ public class GameHost
 		folder_ = saveFolder;
 		RecordStore.SetSaveFolder(saveFolder);
 		Dialog.Shown = (title, text, answer) => dialogs_.Add(text);
+		// a new start: no form of an earlier test stays on the stack
+		form.FormManager.GetInstance().RemoveAllForms();
 		app_ = new main.MyApplication();
 		app_.SetScreen(480, 800, 200);
 		app_.Start();
