@@ -103,23 +103,6 @@ public class SystemTests
 	}
 
 	[Fact]
-	public void RestoreFindsNothingShowsTheMessageAndCloses()
-	{
-		FormManager formMan = FormManager.GetInstance();
-		RestoreForm restore = new RestoreForm();
-		formMan.Push(restore);
-		// the update half of each frame: the message dialog is drawn by the settings' owner
-		for (int i = 0; i < 1000 && formMan.GetTopForm() == restore; i++) {
-			formMan.Update();
-			System.Threading.Thread.Sleep(1);
-		}
-		Assert.Same(restore.dialog_, formMan.GetTopForm());
-		formMan.Pop(restore.dialog_);
-		Assert.Equal("復元できる購入はありませんでした", Field(restore, "message_"));
-		Assert.False(MyBilling.GetInstance().GetItem(MyBilling.ITEM_AD_OFF).CheckProvision());
-	}
-
-	[Fact]
 	public void SendScoreSendsTheSavedHighScoreToLobi()
 	{
 		AppData.GetInstance().sysSave_.lngs[Def.ARRAY_LNGS_SYSSAVE_HIGHSCORE] = 4321;

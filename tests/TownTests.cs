@@ -288,5 +288,10 @@ public class TownTests
 		Assert.Equal(1, BootTests.SavedSystem().ints[AppData.SYSSAVEI_SCREEN_ORIENTATION]);
 		host.TapText("購入の復元");
 		Assert.IsType<system.form.RestoreForm>(host.Top());
+		// nothing was ever bought: the message, then back to the settings
+		host.RunUntil(() => host.Strings().Contains("復元できる購入はありませんでした"));
+		host.TapText("OK");
+		host.RunUntil(() => host.Top() is SubForm && host.Strings().Exists(s => s.Contains("画面の向き")));
+		Assert.False(system.billing.MyBilling.GetInstance().GetItem(system.billing.MyBilling.ITEM_AD_OFF).CheckProvision());
 	}
 }
