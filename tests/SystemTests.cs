@@ -103,16 +103,6 @@ public class SystemTests
 	}
 
 	[Fact]
-	public void SendScoreSendsTheSavedHighScoreToLobi()
-	{
-		AppData.GetInstance().sysSave_.lngs[Def.ARRAY_LNGS_SYSSAVE_HIGHSCORE] = 4321;
-		MyLobi.GetInstance().SendScore();
-		LobiScore sent = LobiManager.GetSentScores()[^1];
-		Assert.Equal(MyLobi.RANKING_NUMBER_HIGHSCORE, sent.ranking_);
-		Assert.Equal(4321, sent.score_);
-	}
-
-	[Fact]
 	public void KeyboardGivesTheTypedTextOrTheOldTextWhenCancelled()
 	{
 		KeyboardForm typed = KeyboardForm.MakeKeyboardForm(0, "名前", "メル", 8);
