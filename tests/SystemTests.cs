@@ -16,18 +16,12 @@ using Xunit;
 [Collection("game")]
 public class SystemTests
 {
-	const int SELECT = 1 << 20;
-
 	GameHost host_;
 
-	/** Boots a fresh save to the title and starts, so the game save is there. */
+	/** A new game in the town, so the game save is there. */
 	public SystemTests()
 	{
-		host_ = new GameHost(GameHost.NewFolder());
-		host_.ReachTerms();
-		host_.Key(SELECT);
-		host_.RunUntil(() => host_.Top() is TitleForm);
-		host_.Key(SELECT);
+		host_ = GameHost.Town();
 	}
 
 	static object Field(object o, string name)

@@ -494,13 +494,7 @@ namespace main
 		/** セブをゲージとして描く(幅をvalue/maxで切る) */
 		public void DrawSeb(Graphics g, int x, int y, Seb seb, Image[] img, int frame, int value, int max)
 		{
-			short[] r = seb.GetBoundingRect(frame);
-			g.ClipRect(x + r[0], y + r[1], r[2] * value / max, r[3], true);
-			try {
-				seb.DrawFrame(g, x, y, img, frame, -1);
-			} finally {
-				g.PopClip();
-			}
+			DrawSeb(g, x, y, seb, img, frame, value, max, -1, seb.GetBoundingRect(frame)[2] * value / max);
 		}
 
 		/** セブをゲージとして描く(幅wまで。負なら切らない) */
@@ -518,23 +512,14 @@ namespace main
 		/** セブをscale(%)で拡大縮小して描く */
 		public void DrawSebScale(Graphics g, int x, int y, Seb seb, int frame, int scale)
 		{
-			short[] r = seb.GetBoundingRect(frame);
-			DrawSebScale(g, x, y, seb, frame, r[2] * scale / 100, r[3] * scale / 100);
+			DrawScaledSprites(g, x, y, seb, resCom_.img, frame, scale);
 		}
 
 		/** セブを幅w・高さhに拡大縮小して描く */
 		public void DrawSebScale(Graphics g, int x, int y, Seb seb, int frame, int w, int h)
 		{
 			short[] r = seb.GetBoundingRect(frame);
-			Matrix old = g.GetMatrix(null);
-			Matrix m = g.GetMatrix(null);
-			m.PostScale((float) w / r[2], (float) h / r[3], x, y);
-			g.SetMatrix(m);
-			try {
-				seb.DrawFrame(g, x, y, resCom_.img, frame, -1);
-			} finally {
-				g.SetMatrix(old);
-			}
+			DrawScaled(g, x, y, seb, resCom_.img, frame, (float) w / r[2], (float) h / r[3]);
 		}
 
 		//==============================
@@ -657,7 +642,7 @@ namespace main
 
 		public int GetEnemyMotionFrame(int motion, int count)
 		{
-			return motion * 4 + (count / 4) % 4;
+			return GetCharaMotionFrame(motion, count);
 		}
 
 		/** 人を描く(scaleは%) */
@@ -671,9 +656,15 @@ namespace main
 		/** セブを拡大縮小して描く(scaleは%) */
 		public void DrawScaledSprites(Graphics g, int x, int y, Seb seb, Image[] img, int frame, int scale)
 		{
+			DrawScaled(g, x, y, seb, img, frame, scale / 100f, scale / 100f);
+		}
+
+		/** セブを(x, y)を中心に横sx・縦sy倍して描く */
+		private void DrawScaled(Graphics g, int x, int y, Seb seb, Image[] img, int frame, float sx, float sy)
+		{
 			Matrix old = g.GetMatrix(null);
 			Matrix m = g.GetMatrix(null);
-			m.PostScale(scale / 100f, scale / 100f, x, y);
+			m.PostScale(sx, sy, x, y);
 			g.SetMatrix(m);
 			try {
 				seb.DrawFrame(g, x, y, img, frame, -1);

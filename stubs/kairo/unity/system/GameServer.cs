@@ -15,7 +15,8 @@ namespace kairo.unity.system {
 		private static List<GameDataRecord> records_ = new List<GameDataRecord>();
 		private static Dictionary<int, string[]> users_ = new Dictionary<int, string[]>();
 		private static int lastFriendId_;
-		private static object[] fail_;
+		private static string failText_;
+		private static int failCode_;
 		private static Regex expr_ = new Regex(@"^\s*(v\w*)\s*([+-])\s*(\d+)\s*$");
 
 		/** ユーザーを登録して、新しいフレンドID(1から)を返す */
@@ -118,15 +119,16 @@ namespace kairo.unity.system {
 		/** テストだけが呼ぶ: 次の呼び出しを失敗させる(Http のエラーは code と text) */
 		public static void FailNextForTest(int code, string text) {
 			lock (lock_) {
-				fail_ = new object[] { code, text };
+				failCode_ = code;
+				failText_ = text;
 			}
 		}
 		private static void CheckFail() {
-			object[] f = fail_;
-			fail_ = null;
-			if (f != null) {
-				kairo.unity.io.Http.SetError((int) f[0], (string) f[1]);
-				throw new System.IO.IOException((string) f[1]);
+			string text = failText_;
+			failText_ = null;
+			if (text != null) {
+				kairo.unity.io.Http.SetError(failCode_, text);
+				throw new System.IO.IOException(text);
 			}
 		}
 
