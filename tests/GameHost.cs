@@ -1,17 +1,34 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using kairo.unity.form;
 using kairo.unity.io;
 using kairo.unity.surface;
 using kairo.unity.ui;
 using kairo.unity.util;
 using Xunit;
+using Xunit.Sdk;
+
+[assembly: DeleteSaveFolders]
 
 // Every test drives the one game instance of the process: run them one after another.
 [CollectionDefinition("game", DisableParallelization = true)]
 public class GameCollection
 {
+}
+
+/** Deletes the save folders that a test made, when the test ends. */
+[AttributeUsage(AttributeTargets.Assembly)]
+public class DeleteSaveFoldersAttribute : BeforeAfterTestAttribute
+{
+	public override void After(MethodInfo methodUnderTest)
+	{
+		foreach (string dir in GameHost.folders_) {
+			Directory.Delete(dir, true);
+		}
+		GameHost.folders_.Clear();
+	}
 }
 
 /** Plays the host's part for a test: starts the app on a save folder and runs frames. */
@@ -20,11 +37,13 @@ public class GameHost
 	public main.MyApplication app_;
 	public string folder_;
 	public List<string> dialogs_ = new List<string>();
+	public static List<string> folders_ = new List<string>();
 
 	public static string NewFolder()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
+		folders_.Add(dir);
 		return dir;
 	}
 

@@ -170,6 +170,15 @@ public class QuestTests
 		Assert.Equal(money, sys.lngs[AppData.SYSSAVEL_MONEY_HIGHSCORE]);
 		LobiScore[] sent = LobiManager.GetSentScores();
 		Assert.Equal(total, sent[sent.Length - 1].score_);
+
+		// 再起動して, 見つけたエリア, 着いたステージ, ステージの最高合計を読み戻す
+		GameHost again = new GameHost(host_.folder_);
+		again.RunUntil(() => again.Top() is TitleForm);
+		again.Key(SELECT);
+		AreaData area = apdat_.areaData_[0];
+		Assert.True(area.found_);
+		Assert.Equal(2, area.arrivalStage_);
+		Assert.Equal(total, area.stageTotalDamage_[0][1]);
 	}
 
 	[Fact]
@@ -179,17 +188,18 @@ public class QuestTests
 		Field();
 		Enemies(0);
 		Witch witch = quest_.witch_;
-		// アクアのボタンを押し続けてため, はなして撃つ
+		// アクアのボタンを押し続けていっぱいまでため, はなして一発撃つ
 		kairo.unity.surface.SurfaceBase view = kairo.unity.ui.Canvas.GetInstance().GetSurfaceManager().GetGameSurface();
 		view.TouchDown(120, 376);
-		host_.Frames(10);
-		int charge = witch.magicLongPress_[1];
-		Assert.InRange(charge, 1, 2);
+		host_.Frames(110);
+		Assert.True(witch.IsMagicPressFull(1));
+		Assert.Equal(0, apdat_.magics_.Size());
 		view.TouchUp(120, 376);
 		host_.Frames(2);
+		Assert.Equal(1, apdat_.magics_.Size());
 		Magics magic = (Magics) apdat_.magics_.ElementAt(0);
 		Assert.Equal(1, magic.type_);
-		Assert.Equal(charge, magic.LongPressAttribute_);
+		Assert.Equal(Witch.MAGICPRESS_LIMIT, magic.LongPressAttribute_);
 		Assert.Equal(20 - 2, witch.mp_);
 		// 画面をタッチするとMPが回復する
 		host_.TapTouch(4, RECOVER | witch.recovery_);

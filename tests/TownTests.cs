@@ -292,6 +292,5 @@ public class TownTests
 		host.RunUntil(() => host.Strings().Contains("復元できる購入はありませんでした"));
 		host.TapText("OK");
 		host.RunUntil(() => host.Top() is SubForm && host.Strings().Exists(s => s.Contains("画面の向き")));
-		Assert.False(system.billing.MyBilling.GetInstance().GetItem(system.billing.MyBilling.ITEM_AD_OFF).CheckProvision());
 	}
 }

@@ -148,7 +148,6 @@ namespace main
 		public const int SYSSAVEL_STAMINA_TIME = 3;
 		public const int SYSSAVEL_HIGHSCORE = 2;
 		public const int SYSSAVEL_MONEY_HIGHSCORE = 4;
-		public const int SYSSAVEL_BOOT_COUNT = 7;
 		public static string[] defSysP_ = new string[] { "sys" };
 		public static int[] defSysI_ = new int[] { 100, 10, 0, 0, 2, 0, 0, 0 };
 		public static long[] defSysL_ = new long[] { 0, STAMINA_MAX, 0, 0, 0, 0, 0, 0 };

@@ -33,17 +33,11 @@ namespace java.io {
 		public OutputStream(Stream stream) {
 			stream_ = stream;
 		}
-		public virtual void Write(int b) {
-			stream_.WriteByte((byte) b);
-		}
 		public virtual void Write(byte[] b, int off, int len) {
 			stream_.Write(b, off, len);
 		}
 		public virtual void Flush() {
 			stream_.Flush();
-		}
-		public virtual void Close() {
-			stream_.Dispose();
 		}
 	}
 
@@ -53,17 +47,11 @@ namespace java.io {
 		public DataOutputStream(OutputStream output) {
 			out_ = output;
 		}
-		public override void Write(int b) {
-			out_.Write(b);
-		}
 		public override void Write(byte[] b, int off, int len) {
 			out_.Write(b, off, len);
 		}
 		public override void Flush() {
 			out_.Flush();
-		}
-		public override void Close() {
-			out_.Close();
 		}
 	}
 }

@@ -16,8 +16,8 @@ namespace kairo.common.cfg {
 		/** Banner ads; worked out by SurfaceManager after the service starts. */
 		public static bool ADMOB_ENABLE = false;
 		public static int AD_SIZE = 0;
-		/** The host plays Unity's part, as the editor does: no ads. */
-		public static bool UNITY_EDITOR = true;
+		/** Not the editor: the ad-off purchase decides the banner. */
+		public static bool UNITY_EDITOR = false;
 		/** Product id sent to the game server. */
 		public static int PID = 1;
 		public static string URL_SITE = "https://example.invalid/";

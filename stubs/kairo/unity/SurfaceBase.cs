@@ -84,9 +84,6 @@ namespace kairo.unity.surface {
 	}
 
 	public class SurfaceBase {
-		/** 長押しとみなすフレーム数 */
-		public static int LONG_PRESS_FRAMES = 15;
-
 		private int x_, y_, width_, height_;
 		private float scaleRatio_ = 100;
 		private List<TouchComponent> components_ = new List<TouchComponent>();
@@ -96,8 +93,6 @@ namespace kairo.unity.surface {
 		private TouchComponent pressed_;	// 押しているコンポーネント(前のフレームで描かれたもの)
 		private long firstKey_ = -1;
 		private bool holding_;
-		private int holdFrames_;
-		private int dragY_;
 		public bool registTouch = true;
 		public int lastTouchX;
 		public int lastTouchY;
@@ -172,7 +167,6 @@ namespace kairo.unity.surface {
 
 		// ホストからのタッチ入力(ゲーム座標)。次のフレームの描画後に処理される
 		public void TouchDown(int x, int y) { lock (input_) input_.Add(new int[] { 0, x, y }); }
-		public void TouchMove(int x, int y) { lock (input_) input_.Add(new int[] { 1, x, y }); }
 		public void TouchUp(int x, int y) { lock (input_) input_.Add(new int[] { 2, x, y }); }
 
 		/** 最後に描画されたコンポーネントに、溜まったタッチ入力を配る */
@@ -195,69 +189,25 @@ namespace kairo.unity.surface {
 				TouchComponent pressed = pressKey_ == -1 ? null : GetComponentKey(pressKey_);
 				if (t[0] == 0) {
 					holding_ = true;
-					holdFrames_ = 0;
-					dragY_ = t[2];
 					pressKey_ = firstKey_ = hit == null ? -1 : hit.GetKey();
 					Fire(0, hit, t);
-				} else if (!holding_) {
-					continue;
-				} else if (t[0] == 1) {
-					if (hit != null && hit != pressed) {
-						pressKey_ = hit.GetKey();
-						Fire(2, hit, t);
-					}
-					Fire(7, pressed, t);
-					Drag(GetComponentKey(firstKey_), t);
-				} else {
+				} else if (holding_) {
 					holding_ = false;
 					if (pressed != null && hit == pressed) {
 						Fire(1, pressed, t);
-						if (pressKey_ == firstKey_) {
-							Fire(5, pressed, t);
-						}
+						Fire(5, pressed, t);
+					} else {
+						// 押したコンポーネントの外で離した
+						Fire(3, pressed, t);
 					}
 					Fire(6, pressed, t);
 					pressKey_ = firstKey_ = -1;
 				}
 			}
 			pressed_ = pressKey_ == -1 ? null : GetComponentKey(pressKey_);
-			if (holding_ && pressKey_ != -1) {
-				TouchComponent pressed = pressed_;
-				int[] t = new int[] { 1, lastTouchX, lastTouchY };
-				if (++holdFrames_ == LONG_PRESS_FRAMES) {
-					Fire(3, pressed, t);
-				}
-				if (pressed != null && pressed.Contains(lastTouchX, lastTouchY)) {
-					Fire(13, pressed, t);
-				}
+			if (holding_ && pressed_ != null && pressed_.Contains(lastTouchX, lastTouchY)) {
+				Fire(13, pressed_, new int[] { 1, lastTouchX, lastTouchY });
 			}
-		}
-		private void Drag(TouchComponent c, int[] t) {
-			if (c == null || c.option == null) {
-				return;
-			}
-			if (c.option.dragCell != null) {
-				int[] cell = c.option.dragCell;
-				TouchEvent e = Make(9, c, t);
-				e.dx = Cell(t[1] - cell[0], cell[2], cell[4]);
-				e.dy = Cell(t[2] - cell[1], cell[3], cell[5]);
-				Dispatch(e);
-			} else if (c.option.dragGridH > 0) {
-				int steps = (t[2] - dragY_) / c.option.dragGridH;
-				if (steps != 0) {
-					dragY_ += steps * c.option.dragGridH;
-					TouchEvent e = Make(8, c, t);
-					e.dy = steps;
-					Dispatch(e);
-				}
-			}
-		}
-		private static int Cell(int pos, int size, int cells) {
-			if (cells <= 0 || size <= 0) {
-				return 0;
-			}
-			int n = pos * cells / size;
-			return n < 0 ? 0 : (n >= cells ? cells - 1 : n);
 		}
 		private TouchComponent HitTest(int x, int y) {
 			for (int i = components_.Count - 1; i >= 0; i--) {

@@ -165,10 +165,6 @@ namespace kairo.unity.io {
 				store_ = store;
 				record_ = record;
 			}
-			public override void Write(int b) {
-				buffer_.WriteByte((byte) b);
-				written_ = false;
-			}
 			public override void Write(byte[] b, int off, int len) {
 				buffer_.Write(b, off, len);
 				written_ = false;
@@ -194,8 +190,6 @@ namespace kairo.unity.io {
 					File.Move(path + ".tmp", path, true);
 				}
 				written_ = true;
-			}
-			public override void Close() {
 			}
 		}
 	}

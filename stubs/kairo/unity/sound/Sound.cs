@@ -1,10 +1,7 @@
 // Stand-in for the maker's framework (kairo.unity.sound): a sound of a resource pack. Nothing is heard; play and stop
-// are recorded (GetPlayed lists the names played, IsPlaying tells whether a sound was played and not stopped).
+// are recorded (IsPlaying tells whether a sound was played and not stopped).
 namespace kairo.unity.sound {
-	using System.Collections.Generic;
-
 	public class Sound {
-		private static List<string> played_ = new List<string>();
 		private string name_;
 		private int type_;
 		private int loop_;
@@ -23,9 +20,6 @@ namespace kairo.unity.sound {
 		}
 		public void Play() {
 			playing_ = true;
-			lock (played_) {
-				played_.Add(name_);
-			}
 		}
 		public void Stop() {
 			playing_ = false;
@@ -33,12 +27,6 @@ namespace kairo.unity.sound {
 		/** 再生してから止めるまで(長さは持たない) */
 		public bool IsPlaying() {
 			return playing_;
-		}
-		/** ホスト: 鳴らした音の名前(鳴らした順) */
-		public static List<string> GetPlayed() {
-			lock (played_) {
-				return new List<string>(played_);
-			}
 		}
 	}
 }

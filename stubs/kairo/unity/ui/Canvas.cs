@@ -1,6 +1,5 @@
 // Stand-in for the maker's framework (kairo.unity.ui): the canvas, with the key state of each frame.
 namespace kairo.unity.ui {
-	using System.Collections.Generic;
 	using kairo.unity.surface;
 
 	public class Canvas {
@@ -20,9 +19,6 @@ namespace kairo.unity.ui {
 		private bool fullscreen_;
 		private int background_;
 		private bool linearFilter_ = true;
-		/** 振動の指示(ms)と開いたURLの記録 */
-		public static List<int> vibrations_ = new List<int>();
-		public static List<string> browsed_ = new List<string>();
 
 		public static Canvas GetInstance() {
 			if (instance_ == null) {
@@ -132,10 +128,8 @@ namespace kairo.unity.ui {
 		public void UpdateAdMobView() {
 		}
 		public static void Vibrator(int ms) {
-			vibrations_.Add(ms);
 		}
 		public static void OpenBrowser(string url) {
-			browsed_.Add(url);
 		}
 	}
 
@@ -143,10 +137,6 @@ namespace kairo.unity.ui {
 		private int keyCode_;
 		private int repeatCount_;
 
-		public KeyEvent(int keyCode, int repeatCount) {
-			keyCode_ = keyCode;
-			repeatCount_ = repeatCount;
-		}
 		public int GetKeyCode() {
 			return keyCode_;
 		}

@@ -9,15 +9,11 @@ namespace kairo.unity.ui {
 	 * 答え(押されたボタン): 1 OK, 2 キャンセル, 4 はい, 8 いいえ。
 	 */
 	public class Dialog {
-		public const int DIALOG_INFO = 0;
-		public const int DIALOG_WARNING = 1;
-		public const int DIALOG_ERROR = 2;
 		public const int DIALOG_YESNO = 3;
 		public const int DIALOG_YESNOCANCEL = 4;
 
 		public const int BUTTON_OK = 1;
 		public const int BUTTON_CANCEL = 2;
-		public const int BUTTON_YES = 4;
 		public const int BUTTON_NO = 8;
 
 		private static Queue<int> answers_ = new Queue<int>();

@@ -36,8 +36,5 @@ namespace kairo.unity.ui {
 		public int GetWidth() {
 			return width_;
 		}
-		public int GetHeight() {
-			return height_;
-		}
 	}
 }
