@@ -110,12 +110,7 @@ public class GameHost
 	public void TapTouch(int id, int value)
 	{
 		SurfaceBase view = Canvas.GetInstance().GetSurfaceManager().GetGameSurface();
-		TouchComponent c = null;
-		for (int i = 0; i < view.GetComponentLength(); i++) {
-			if (view.GetComponent(i).id == id && view.GetComponent(i).value == value) {
-				c = view.GetComponent(i);
-			}
-		}
+		TouchComponent c = view.GetComponentKey(TouchComponent.GetKey(id, value));
 		Assert.NotNull(c);
 		Tap(c.x + c.width / 2, c.y + c.height / 2);
 	}

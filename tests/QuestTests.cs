@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using data;
 using form;
 using game;
-using kairo.unity.io;
 using kairo.unity.data.lobi;
 using kairo.unity.system.lobi;
 using kairo.unity.util;
@@ -117,13 +116,6 @@ public class QuestTests
 		return music;
 	}
 
-	static Property SavedSystem()
-	{
-		Property p = new Property(AppData.defSysP_, AppData.defSysI_, AppData.defSysL_, AppData.defSysS_, AppData.defSysB_);
-		p.Load(RecordStore.ReadRecord(0, 0));
-		return p;
-	}
-
 	[Fact]
 	public void FirstStagePlayedByKeysToItsClearSavesTheResults()
 	{
@@ -165,7 +157,7 @@ public class QuestTests
 		Assert.Contains("c,7," + witch.equipCane_ + "," + string.Join(",", witch.witchExp_) + "," + string.Join(",", witch.status_) + "\n", game.strs[0]);
 		Assert.Contains("a,0,1,2,1,1,0,2," + exp + "," + money + "\n", game.strs[0]);
 		Assert.Contains("s,0,0,1,1,0,2," + exp + "," + money + ",1," + total + "\n", game.strs[0]);
-		Property sys = SavedSystem();
+		Property sys = BootTests.SavedSystem();
 		Assert.Equal(total, sys.lngs[AppData.SYSSAVEL_HIGHSCORE]);
 		Assert.Equal(money, sys.lngs[AppData.SYSSAVEL_MONEY_HIGHSCORE]);
 		LobiScore[] sent = LobiManager.GetSentScores();

@@ -91,7 +91,6 @@ namespace kairo.unity.surface {
 		private List<int[]> input_ = new List<int[]>();
 		private long pressKey_ = -1;
 		private TouchComponent pressed_;	// 押しているコンポーネント(前のフレームで描かれたもの)
-		private long firstKey_ = -1;
 		private bool holding_;
 		public bool registTouch = true;
 		public int lastTouchX;
@@ -152,10 +151,10 @@ namespace kairo.unity.surface {
 			return holding_ && pressKey_ == TouchComponent.GetKey(id, value);
 		}
 		public bool CheckFirstTouch(int id) {
-			return holding_ && firstKey_ != -1 && TouchComponent.GetId(firstKey_) == id;
+			return holding_ && pressKey_ != -1 && TouchComponent.GetId(pressKey_) == id;
 		}
 		public bool CheckFirstTouch(int id, int value) {
-			return holding_ && firstKey_ == TouchComponent.GetKey(id, value);
+			return CheckTouch(id, value);
 		}
 		/** このフレームの、そのIDのタッチイベント */
 		public TouchEvent GetTouchEventId(int id, int type) {
@@ -180,7 +179,7 @@ namespace kairo.unity.surface {
 			// 押しているコンポーネントが描かれなくなったら、キャンセル
 			if (holding_ && pressKey_ != -1 && GetComponentKey(pressKey_) == null) {
 				Fire(10, pressed_, new int[] { 1, lastTouchX, lastTouchY });
-				pressKey_ = firstKey_ = -1;
+				pressKey_ = -1;
 			}
 			foreach (int[] t in input) {
 				lastTouchX = t[1];
@@ -189,7 +188,7 @@ namespace kairo.unity.surface {
 				TouchComponent pressed = pressKey_ == -1 ? null : GetComponentKey(pressKey_);
 				if (t[0] == 0) {
 					holding_ = true;
-					pressKey_ = firstKey_ = hit == null ? -1 : hit.GetKey();
+					pressKey_ = hit == null ? -1 : hit.GetKey();
 					Fire(0, hit, t);
 				} else if (holding_) {
 					holding_ = false;
@@ -201,7 +200,7 @@ namespace kairo.unity.surface {
 						Fire(3, pressed, t);
 					}
 					Fire(6, pressed, t);
-					pressKey_ = firstKey_ = -1;
+					pressKey_ = -1;
 				}
 			}
 			pressed_ = pressKey_ == -1 ? null : GetComponentKey(pressKey_);
