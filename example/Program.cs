@@ -38,7 +38,7 @@ public static class Program
 				if (!Command(a, line.Trim())) {
 					break;
 				}
-			} catch (FormatException) {
+			} catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is OverflowException) {
 				Console.WriteLine("? " + line);
 			}
 		}
@@ -61,16 +61,17 @@ public static class Program
 			Frames(1);
 			break;
 		case "hold":
+			int frames = int.Parse(a[2]);
 			canvas.KeyDown(Key(a[1]), true);
-			Frames(int.Parse(a[2]));
+			Frames(frames);
 			canvas.KeyUp(Key(a[1]));
 			Frames(1);
 			break;
 		case "tap":
 		case "press":
-			int x = int.Parse(a[1]), y = int.Parse(a[2]);
+			int x = int.Parse(a[1]), y = int.Parse(a[2]), held = a[0] == "tap" ? 1 : int.Parse(a[3]);
 			view.TouchDown(x, y);
-			Frames(a[0] == "tap" ? 1 : int.Parse(a[3]));
+			Frames(held);
 			view.TouchUp(x, y);
 			Frames(2);
 			break;

@@ -193,9 +193,11 @@ public class QuestTests
 		Assert.Equal(1, magic.type_);
 		Assert.Equal(Witch.MAGICPRESS_LIMIT, magic.LongPressAttribute_);
 		Assert.Equal(20 - 2, witch.mp_);
-		// 画面をタッチするとMPが回復する
+		// 画面をタッチするとキャラの回復力だけMPが回復する
+		Assert.Equal(apdat_.characters_[AppData.WITCH_ID].GetStatus(4), witch.recovery_);
+		witch.mp_ = 10;
 		host_.TapTouch(4, RECOVER | witch.recovery_);
-		Assert.Equal(18 + witch.recovery_, witch.mp_);
+		Assert.Equal(10 + witch.recovery_, witch.mp_);
 
 		// ステージの終わりの宝箱にタッチして経験値20
 		apdat_.explorePos_ = apdat_.areaData_[0].GetExploreLength(1) - 1;

@@ -93,6 +93,7 @@ namespace form {
 			resLoad_.SetRecordNameBits(0);
 			resLoad_.Load(Storage.Read(3, false, "load.dat"), 3);
 			loop_ = 0;
+			oldUpdateTime_ = JSystem.CurrentTimeMillis();
 			bowWait_ = 0;
 			canvas_.SetLinearFilterEnable(false);
 			ChangeState(STATE_BOOT);
@@ -148,7 +149,7 @@ namespace form {
 				formMan_.ChangeCurrentForm(apdat_.frmTitle_);
 			}
 			formMan_.SetTargetFps(120);
-			int n = (int) (JSystem.CurrentTimeMillis() - oldUpdateTime_) / 50;
+			int n = (int) ((JSystem.CurrentTimeMillis() - oldUpdateTime_) / 50);
 			oldUpdateTime_ += n * 50;
 			if (n > 20) {
 				n = 20;
@@ -196,6 +197,10 @@ namespace form {
 				resLoad_.Dispose();
 			}
 			resLoad_ = null;
+			if (interstitial_ != null) {
+				interstitial_.Dispose();
+			}
+			interstitial_ = null;
 			return true;
 		}
 		public void LoadBox(Graphics g, string str, int cnt, int num) {
@@ -262,7 +267,8 @@ namespace form {
 					try {
 						errLine_ = 5;
 						if (apdat_.sysSave_.ints[AppData.SYSSAVEI_VER] < 100) {
-							int oldVersion = AppData.APPLI_VERSION_RESOURCE[apdat_.sysSave_.ints[AppData.SYSSAVEI_VER] - 100];
+							// 表の最初(100)より前のバージョンはリソースのバージョンが分からないので0(全て取得し直す)
+							int oldVersion = apdat_.sysSave_.ints[AppData.SYSSAVEI_VER] < 100 ? 0 : AppData.APPLI_VERSION_RESOURCE[apdat_.sysSave_.ints[AppData.SYSSAVEI_VER] - 100];
 							int resourceVersion = AppData.APPLI_VERSION_RESOURCE[0];
 							// バージョンが違えば取得しに行く
 							if (oldVersion != resourceVersion) {

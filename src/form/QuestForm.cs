@@ -837,7 +837,7 @@ namespace form
             {
                 int[] damageObj = (int[])apdat_.damage_.ElementAt(i);
                 damageObj[3]++;
-                if (damageObj[3] != 0)
+                if (damageObj[2] != 0)
                 {
                     if (damageObj[3] > 20)
                     {
@@ -1965,9 +1965,9 @@ namespace form
                 double coefficient = 1.10;
                 int keepExp = (chara_.witchExp_[0] + exp) - chara_.witchExp_[1];
                 chara_.witchExp_[0] = chara_.witchExp_[1];
-                chara_.witchExp_[2] += exp - keepExp;
+                chara_.witchExp_[2] += exp;
                 chara_.witchExp_[1] = (int)(chara_.witchExp_[0] * coefficient);
-                chara_.witchExp_[0] = 0;
+                chara_.witchExp_[0] = keepExp;
                 apdat_.save_.lngs[2]++;
                 int k = 0;
                 if (apdat_.save_.lngs[2] < 10)

@@ -152,7 +152,7 @@ namespace form
 				}
 			}
 			
-			if (canvas_.CheckKeyPulse(4194304)) {
+			if (canvas_.CheckKeyPulse(4194304) && weaponList_.Length != 0) {
 				data.Character c = apdat_.characters_[7];
 				
 				c.equipCane_ = weaponList_[selCane_];
@@ -343,55 +343,57 @@ namespace form
 			int desc_scnt = 0;
 			int setubi_scale = 65;
 			
-			int setubi_id = weaponList_[selCane_];
-			EquipmentData setubi_data = apdat_.equipmentData_[setubi_id];
+			if (weaponList_.Length != 0) {
+				int setubi_id = weaponList_[selCane_];
+				EquipmentData setubi_data = apdat_.equipmentData_[setubi_id];
 			
-			int window = main.AppData.RESSHOP_SEB_WINDOW_CANE;
-			apdat_.resShop_.DrawSeb(g, desc_x, desc_y, window);
+				int window = main.AppData.RESSHOP_SEB_WINDOW_CANE;
+				apdat_.resShop_.DrawSeb(g, desc_x, desc_y, window);
 			
-			apdat_.DrawScaledSprites(
-				g,
-				desc_x + desc_mx, desc_y + desc_my,
-				apdat_.resEquipment_.seb[0],
-				apdat_.resEquipment_.img,
-				setubi_data.icon_,
-				setubi_scale);
+				apdat_.DrawScaledSprites(
+					g,
+					desc_x + desc_mx, desc_y + desc_my,
+					apdat_.resEquipment_.seb[0],
+					apdat_.resEquipment_.img,
+					setubi_data.icon_,
+					setubi_scale);
 			
-			desc_mx = 55;
+				desc_mx = 55;
 
-			g.SetColor(main.AppData.COLOR_WHITE);
-			g.DrawString(setubi_data.name_, desc_x + desc_mx, desc_y + desc_my, 33);
-			
-			desc_mx = 5;
-			desc_my = 74;
-			
-			TextLayout.Draw(
-				g,
-				setubi_data.explain_,
-				desc_x + desc_mx,
-				desc_y + desc_my,
-				desc_w - desc_mx * 2,
-				32,
-				main.AppData.COLOR_WHITE,
-				4,
-				33);
-
-			desc_mx = desc_w / 10;
-			desc_my = 49;
-			
-			for (int i = 0; i < setubi_data.status_.Length; i++) {
-				if (setubi_data.status_[i] == 0) {
-					continue;
-				}
-				
-				int status_x = desc_x + desc_mx + ((desc_scnt % 2) * desc_dw);
-				int status_y = desc_y + desc_my + ((desc_scnt / 2) * desc_sty);
-				
 				g.SetColor(main.AppData.COLOR_WHITE);
-				g.DrawString(setubi_data.STATUSNAME[i], status_x, status_y, 33);
-				g.SetColor(main.AppData.COLOR_TEXT_SKYBLIE);
-				g.DrawString("+" + setubi_data.status_[i], status_x + desc_w / 3, status_y, 36);
-				desc_scnt++;
+				g.DrawString(setubi_data.name_, desc_x + desc_mx, desc_y + desc_my, 33);
+			
+				desc_mx = 5;
+				desc_my = 74;
+			
+				TextLayout.Draw(
+					g,
+					setubi_data.explain_,
+					desc_x + desc_mx,
+					desc_y + desc_my,
+					desc_w - desc_mx * 2,
+					32,
+					main.AppData.COLOR_WHITE,
+					4,
+					33);
+
+				desc_mx = desc_w / 10;
+				desc_my = 49;
+			
+				for (int i = 0; i < setubi_data.status_.Length; i++) {
+					if (setubi_data.status_[i] == 0) {
+						continue;
+					}
+				
+					int status_x = desc_x + desc_mx + ((desc_scnt % 2) * desc_dw);
+					int status_y = desc_y + desc_my + ((desc_scnt / 2) * desc_sty);
+				
+					g.SetColor(main.AppData.COLOR_WHITE);
+					g.DrawString(setubi_data.STATUSNAME[i], status_x, status_y, 33);
+					g.SetColor(main.AppData.COLOR_TEXT_SKYBLIE);
+					g.DrawString("+" + setubi_data.status_[i], status_x + desc_w / 3, status_y, 36);
+					desc_scnt++;
+				}
 			}
 			
 			data.Character witch = apdat_.characters_[7];

@@ -68,10 +68,10 @@ public class Enemy : ObjectBase{
 		int enemyH				= 0;
 		int enemyX				= 0;
 		if(seb_ == 4 || evt.enemy_ == 79){
-			enemyW					= rect[2] * (scale_/100);
-			enemyH					= rect[3] * (scale_/100);
-			enemyX					= rect[0] * (scale_/100);
-			ofsX_					= chara.GetEnemyOffsetX() * (scale_/100);
+			enemyW					= rect[2] * scale_ / 100;
+			enemyH					= rect[3] * scale_ / 100;
+			enemyX					= rect[0] * scale_ / 100;
+			ofsX_					= chara.GetEnemyOffsetX() * scale_ / 100;
 		} else{
 			enemyW					= rect[2]/10 * (scale_/10);
 			enemyH					= rect[3]/10 * (scale_/10);

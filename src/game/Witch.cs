@@ -88,8 +88,8 @@ namespace game
 			scale_			= 150;
 			x_				= -20;
 			y_				= view_.GetGameHeight() - 86;
-			w_				= w * (scale_ / 100);
-			h_				= h * (scale_ / 100);
+			w_				= w * scale_ / 100;
+			h_				= h * scale_ / 100;
 			speed_			= 0;
 			state_			= Def.OBJECT_STATE_NORMAL;
 
@@ -161,8 +161,6 @@ namespace game
 		}
 
 		public override bool Update(QuestForm form) {
-			recovery_ = maxMp_ / 10 + recovery_ / 4;
-
 			arrivalX_ = GetArrivalX(form.isClear_);
 			// くつの確認
 			if (form.GetExploreMode() == Def.EXPLOERE_MODE_FIELD) {

@@ -71,7 +71,7 @@ namespace kairo.unity.form {
 		}
 		public FormBase GetForm(int index) {
 			lock (forms_) {
-				return index < forms_.Count ? forms_[index] : null;
+				return index >= 0 && index < forms_.Count ? forms_[index] : null;
 			}
 		}
 		public FormBase GetTopForm() {
