@@ -56,6 +56,23 @@ public class BootTests
 	}
 
 	[Fact]
+	public void SaveOlderThanTheVersionTableStillReachesTheTitle()
+	{
+		string save = GameHost.NewFolder();
+		GameHost first = new GameHost(save);
+		first.ReachTerms();
+		first.Key(SELECT);
+		first.RunUntil(() => first.Top() is TitleForm);
+		Property sys = SavedSystem();
+		sys.ints[AppData.SYSSAVEI_VER] = 99;
+		RecordStore.WriteRecord(0, 0, sys.Save());
+
+		GameHost second = new GameHost(save);
+		second.RunUntil(() => second.Top() is TitleForm);
+		Assert.Equal(100, SavedSystem().ints[AppData.SYSSAVEI_VER]);
+	}
+
+	[Fact]
 	public void TitleStartMakesTheGameSave()
 	{
 		string save = GameHost.NewFolder();

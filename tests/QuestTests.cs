@@ -180,6 +180,8 @@ public class QuestTests
 		Field();
 		Enemies(0);
 		Witch witch = quest_.witch_;
+		// 1.5倍で描く魔女の当たり判定も1.5倍
+		Assert.Equal(apdat_.resChara_.seb[AppData.BODYSET_WALK].GetBoundingRect(0)[3] * 3 / 2, witch.h_);
 		// アクアのボタンを押し続けていっぱいまでため, はなして一発撃つ
 		kairo.unity.surface.SurfaceBase view = kairo.unity.ui.Canvas.GetInstance().GetSurfaceManager().GetGameSurface();
 		view.TouchDown(120, 376);
@@ -263,6 +265,13 @@ public class QuestTests
 
 		// 最後のエリアのボスはエリアの曲のまま
 		StartQuest(1, 2);
+		// 魔王は1.3倍の大きさで当たり判定も1.3倍
+		for (int i = 0; i < apdat_.exploreObjects_.Size(); i++) {
+			Enemy e = apdat_.exploreObjects_.ElementAt(i) as Enemy;
+			if (e != null && e.type_ == 2) {
+				Assert.Equal(apdat_.resEnemy_.seb[e.seb_].GetBoundingRect(0)[3] * 130 / 100, e.h_);
+			}
+		}
 		Assert.False(BeatTheBoss());
 		host_.Key(SOFT1);
 		Assert.IsType<EndingForm>(host_.Top());

@@ -174,6 +174,22 @@ public class TownTests
 	}
 
 	[Fact]
+	public void RoomWithoutCanesShowsNoneAndEquipsNothing()
+	{
+		GameHost host = GameHost.Town();
+		AppData apdat = AppData.GetInstance();
+		apdat.haveWeapon_.RemoveAllElements();
+		int cane = apdat.characters_[AppData.WITCH_ID].equipCane_;
+		host.TapText("部屋");
+		host.RunUntil(() => host.Top() is SubForm);
+		host.Key(SELECT);
+		host.Frames(30);
+		host.Key(SOFT2);
+		Assert.IsType<RoomForm>(host.Top());
+		Assert.Equal(cane, apdat.characters_[AppData.WITCH_ID].equipCane_);
+	}
+
+	[Fact]
 	public void HighScoresTurnPagesByKeysAndArrows()
 	{
 		GameHost host = GameHost.Town();
