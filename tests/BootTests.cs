@@ -42,10 +42,7 @@ public class BootTests
 	public void LaterStartSkipsTheTermsAndCountsTheStart()
 	{
 		string save = GameHost.NewFolder();
-		GameHost first = new GameHost(save);
-		first.ReachTerms();
-		first.Key(SELECT);
-		first.RunUntil(() => first.Top() is TitleForm);
+		FirstStartToTitle(save);
 		long starts = AppData.GetInstance().sysSave_.lngs[7];
 
 		GameHost second = new GameHost(save);
@@ -59,10 +56,7 @@ public class BootTests
 	public void SaveOlderThanTheVersionTableStillReachesTheTitle()
 	{
 		string save = GameHost.NewFolder();
-		GameHost first = new GameHost(save);
-		first.ReachTerms();
-		first.Key(SELECT);
-		first.RunUntil(() => first.Top() is TitleForm);
+		FirstStartToTitle(save);
 		Property sys = SavedSystem();
 		sys.ints[AppData.SYSSAVEI_VER] = 99;
 		RecordStore.WriteRecord(0, 0, sys.Save());
@@ -118,6 +112,15 @@ public class BootTests
 			canvas.KeyUp(POUND);
 			Storage.SetDataFolder(Path.Combine(System.AppContext.BaseDirectory, "data"));
 		}
+	}
+
+	/** A first start on the save folder: agrees to the terms and reaches the title. */
+	static void FirstStartToTitle(string save)
+	{
+		GameHost first = new GameHost(save);
+		first.ReachTerms();
+		first.Key(SELECT);
+		first.RunUntil(() => first.Top() is TitleForm);
 	}
 
 	public static Property SavedSystem()
