@@ -228,8 +228,8 @@ namespace form {
 			resLoad_.DrawSeb(g, (view_.GetGameWidth() / 2), (view_.GetGameHeight() - 30), RESLOAD_SEB_COPY, 0);
 		}
 		private void ChangeState(int state) {
-			int[] lables = softLabels_[state];
-			base.SetSoftLabel(main.AppData.softLabels_[lables[0]], main.AppData.softLabels_[lables[1]], null, null);
+			int[] labels = softLabels_[state];
+			base.SetSoftLabel(main.AppData.softLabels_[labels[0]], main.AppData.softLabels_[labels[1]], null, null);
 			state_ = state;
 			frame_ = 0;
 		}
@@ -558,36 +558,36 @@ namespace form {
 					data = StringUtil.LoadStringArray(jar, "charas.txt");
 					apdat_.characterSource_ = data;
 					apdat_.characters_ = new global::data.Character[data.Length];
-					for (int i2 = 0; i2 < data.Length; i2++) {
-						apdat_.characters_[i2] = new global::data.Character(i2, data[i2]);
+					for (int i = 0; i < data.Length; i++) {
+						apdat_.characters_[i] = new global::data.Character(i, data[i]);
 					}
 					apdat_.characters_ = (global::data.Character[]) apdat_.AdjustDataList(apdat_.characters_, 0);
 					loadCnt_++;
 					data = StringUtil.LoadStringArray(jar, "areas.txt");
 					apdat_.areaData_ = new global::data.AreaData[data.Length];
-					for (int i3 = 0; i3 < apdat_.areaData_.Length; i3++) {
-						apdat_.areaData_[i3] = new global::data.AreaData(i3, data[i3]);
+					for (int i = 0; i < apdat_.areaData_.Length; i++) {
+						apdat_.areaData_[i] = new global::data.AreaData(i, data[i]);
 					}
 					apdat_.areaData_ = (global::data.AreaData[]) apdat_.AdjustDataList(apdat_.areaData_, 2);
 					loadCnt_++;
 					data = StringUtil.LoadStringArray(jar, "items.txt");
 					apdat_.itemData_ = new global::data.ItemData[data.Length];
-					for (int i4 = 0; i4 < apdat_.itemData_.Length; i4++) {
-						apdat_.itemData_[i4] = new global::data.ItemData(i4, data[i4]);
+					for (int i = 0; i < apdat_.itemData_.Length; i++) {
+						apdat_.itemData_[i] = new global::data.ItemData(i, data[i]);
 					}
 					apdat_.itemData_ = (global::data.ItemData[]) apdat_.AdjustDataList(apdat_.itemData_, 3);
 					loadCnt_++;
 					data = StringUtil.LoadStringArray(jar, "equipment.txt");
 					apdat_.equipmentData_ = new global::data.EquipmentData[data.Length];
-					for (int i5 = 0; i5 < apdat_.equipmentData_.Length; i5++) {
-						apdat_.equipmentData_[i5] = new global::data.EquipmentData(i5, data[i5]);
+					for (int i = 0; i < apdat_.equipmentData_.Length; i++) {
+						apdat_.equipmentData_[i] = new global::data.EquipmentData(i, data[i]);
 					}
 					apdat_.equipmentData_ = (global::data.EquipmentData[]) apdat_.AdjustDataList(apdat_.equipmentData_, 5);
 					loadCnt_++;
 					data = StringUtil.LoadStringArray(jar, "quest.txt");
 					apdat_.questData_ = new global::data.QuestData[data.Length];
-					for (int i6 = 0; i6 < apdat_.questData_.Length; i6++) {
-						apdat_.questData_[i6] = new global::data.QuestData(i6, data[i6]);
+					for (int i = 0; i < apdat_.questData_.Length; i++) {
+						apdat_.questData_[i] = new global::data.QuestData(i, data[i]);
 					}
 					apdat_.questData_ = (global::data.QuestData[]) apdat_.AdjustDataList(apdat_.questData_, 4);
 					loadCnt_++;

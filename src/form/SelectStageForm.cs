@@ -54,14 +54,14 @@ namespace form
 			if (!this.apdat_.FlagCheck(1024)) 
 			{
 				this.witchX_ = -25.0f;
-				this.witchArrivalX_ = (float)((!this.apdat_.IsLowAspect()) ? 60 : 45);
+				this.witchArrivalX_ = (!this.apdat_.IsLowAspect()) ? 60 : 45;
 			}
 			else 
 			{
-				this.witchX_ = (float)((!this.apdat_.IsLowAspect()) ? 60 : 45);
-				this.witchArrivalX_ = (float)((!this.apdat_.IsLowAspect()) ? 60 : 45);
+				this.witchX_ = (!this.apdat_.IsLowAspect()) ? 60 : 45;
+				this.witchArrivalX_ = (!this.apdat_.IsLowAspect()) ? 60 : 45;
 			}
-			this.witchY_ = (float)(this.view_.GetGameHeight() - 80);
+			this.witchY_ = this.view_.GetGameHeight() - 80;
 			this.ChangeState(SelectStageForm.STATE_MAIN);
 			try 
 			{
@@ -72,7 +72,7 @@ namespace form
 			{
 				if (Config.PRINT) 
 				{
-					Log.Info((object)ex);
+					Log.Info(ex);
 				}
 			}
 			this.apdat_.FlagOn(256);
@@ -93,8 +93,8 @@ namespace form
 			if (this.frame_ > 20) 
 			{
 				this.witchFrame_++;
-				float num = AppData.Clamp((this.witchArrivalX_ - this.witchX_) / 3f, 2f, (float)3);
-				this.witchX_ = AppData.ClampMax(this.witchX_ + num, this.witchArrivalX_);
+				float step = AppData.Clamp((this.witchArrivalX_ - this.witchX_) / 3f, 2f, 3f);
+				this.witchX_ = AppData.ClampMax(this.witchX_ + step, this.witchArrivalX_);
 			}
 			if (this.canvas_.CheckKeyPulse(1048576)) 
 			{
@@ -124,7 +124,7 @@ namespace form
 					{
 						if (Config.PRINT) 
 						{
-							Log.Info((object)ex);
+							Log.Info(ex);
 						}
 					}
 					return this.formMan_.ChangeCurrentForm(this.apdat_.frmQuest_);
@@ -156,45 +156,43 @@ namespace form
 		{
 			g.BeginGLRender(true);
 			base.Draw(g);
-			int gameHeight = this.view_.GetGameHeight();
 			AreaData areaData = this.apdat_.areaData_[this.area_];
 			g.SetColor(0, 0, 0);
-			g.FillRect(0f, 0f, (float)this.view_.GetGameWidth(), (float)this.view_.GetGameHeight());
-			int num = this.apdat_.resBg_.seb[2].GetSprite(this.apdat_.exploreArea_, 0)[4];
-			for (int i = 0; i < this.view_.GetGameWidth(); i += num)
+			g.FillRect(0f, 0f, this.view_.GetGameWidth(), this.view_.GetGameHeight());
+			int bgWidth = this.apdat_.resBg_.seb[2].GetSprite(this.apdat_.exploreArea_, 0)[4];
+			for (int i = 0; i < this.view_.GetGameWidth(); i += bgWidth)
 			{
-				this.apdat_.resBg_.DrawSeb(g, (float)i, (float)(this.view_.GetGameHeight() - UNDERBAR), 2, this.area_);
+				this.apdat_.resBg_.DrawSeb(g, i, this.view_.GetGameHeight() - UNDERBAR, 2, this.area_);
 			}
-			int num2 = 48;
-			short[] boundingRect = this.apdat_.resCom_.seb[num2].GetBoundingRect(1);
-			int num3 = (int)boundingRect[2];
-			int num4 = (int)boundingRect[3];
-			int num5 = AppData.VIEW_W - num3;
-			int num6 = AppData.VIEW_Y;
-			this.apdat_.resCom_.DrawSeb(g, (float)num5, (float)num6, num2, 1);
-			surface.GameView.AddTouch(g, 4, num5, num6, num3, num4, surface.GameView.KEYID_SOFT2, TouchOption.Create().Margin(0, 10, 10, 10));
-			this.apdat_.resSelectStage_.DrawSeb(g, (float)(this.view_.GetGameWidth() / 2), (float)(AppData.VIEW_Y + 20), AppData.RESSELECTSTAGE_SEB_SIGNBOARD, 2);
-			num2 = AppData.RESSELECTSTAGE_SEB_SIGNBOARD;
-			boundingRect = this.apdat_.resSelectStage_.seb[num2].GetBoundingRect(0);
-			int num7 = (int)boundingRect[2];
-			int num8 = (int)boundingRect[3];
-			int num9 = num8 + 5;
+			int backSet = 48;
+			short[] boundingRect = this.apdat_.resCom_.seb[backSet].GetBoundingRect(1);
+			int backW = boundingRect[2];
+			int backH = boundingRect[3];
+			int backX = AppData.VIEW_W - backW;
+			int backY = AppData.VIEW_Y;
+			this.apdat_.resCom_.DrawSeb(g, backX, backY, backSet, 1);
+			surface.GameView.AddTouch(g, surface.GameView.ID_KEYCLICK, backX, backY, backW, backH, surface.GameView.KEYID_SOFT2, TouchOption.Create().Margin(0, 10, 10, 10));
+			this.apdat_.resSelectStage_.DrawSeb(g, this.view_.GetGameWidth() / 2, AppData.VIEW_Y + 20, AppData.RESSELECTSTAGE_SEB_SIGNBOARD, 2);
+			boundingRect = this.apdat_.resSelectStage_.seb[AppData.RESSELECTSTAGE_SEB_SIGNBOARD].GetBoundingRect(0);
+			int signW = boundingRect[2];
+			int signH = boundingRect[3];
+			int signPitch = signH + 5;
 			for (int j = 0; j < areaData.arrivalStage_; j++)
 			{
 				QuestData[] stageData = areaData.events_[j];
-				int num10 = this.view_.GetGameWidth() / 2 + ((j % 2 != 0) ? -20 : 20);
-				int num11 = AppData.VIEW_Y + ((!this.apdat_.IsLowAspect()) ? 60 : 40) + j * num9;
-				this.apdat_.resSelectStage_.DrawSeb(g, num10, num11, AppData.RESSELECTSTAGE_SEB_SIGNBOARD, (j % 2 != 0) ? 1 : 0);
-				this.apdat_.resSelectStage_.DrawSeb(g, (float)(num10 + ((j % 2 != 0) ? -15 : 0)), (float)(num11 + num8 / 2), AppData.RESSELECTSTAGE_SEB_STAGE_STR, 0);
-				this.apdat_.DrawNumImage(g, 50, j + 1, num10 + ((j % 2 != 0) ? 15 : 30), num11 + num8 / 2, 0, 34);
-				surface.GameView.AddTouch(g, 11, num10 - num7 / 2, num11, num7, num8, 131072 | j, TouchOption.Create(16).Margin(5, 5, 5, 5));
+				int signX = this.view_.GetGameWidth() / 2 + ((j % 2 != 0) ? -20 : 20);
+				int signY = AppData.VIEW_Y + ((!this.apdat_.IsLowAspect()) ? 60 : 40) + j * signPitch;
+				this.apdat_.resSelectStage_.DrawSeb(g, signX, signY, AppData.RESSELECTSTAGE_SEB_SIGNBOARD, (j % 2 != 0) ? 1 : 0);
+				this.apdat_.resSelectStage_.DrawSeb(g, signX + ((j % 2 != 0) ? -15 : 0), signY + signH / 2, AppData.RESSELECTSTAGE_SEB_STAGE_STR, 0);
+				this.apdat_.DrawNumImage(g, 50, j + 1, signX + ((j % 2 != 0) ? 15 : 30), signY + signH / 2, 0, 34);
+				surface.GameView.AddTouch(g, surface.GameView.ID_SLIST, signX - signW / 2, signY, signW, signH, surface.GameView.VALUE_SELECT | j, TouchOption.Create(16).Margin(5, 5, 5, 5));
 				if (areaData.stageDetail_[j][AreaData.DETAIL_CLEAR_COUNT] == 0)
 				{
-					this.apdat_.resCom_.DrawSeb(g, (float)(num10 - 40 + ((j % 2 != 0) ? -15 : 0)), (float)(num11 - num8 / 4), 15, this.loopCounter_ / 4 % this.apdat_.resCom_.seb[15].GetMaxFrame());
+					this.apdat_.resCom_.DrawSeb(g, signX - 40 + ((j % 2 != 0) ? -15 : 0), signY - signH / 4, 15, this.loopCounter_ / 4 % this.apdat_.resCom_.seb[15].GetMaxFrame());
 				}
 				else
 				{
-					this.apdat_.resSelectStage_.DrawSeb(g, (float)(num10 + ((j % 2 != 0) ? 15 : 30)), (float)num11, AppData.RESSELECTSTAGE_SEB_STAGE_STR, 1);
+					this.apdat_.resSelectStage_.DrawSeb(g, signX + ((j % 2 != 0) ? 15 : 30), signY, AppData.RESSELECTSTAGE_SEB_STAGE_STR, 1);
 				}
 			}
 			Character character = this.apdat_.characters_[7];
@@ -215,31 +213,29 @@ namespace form
 				}
 			}
 			this.apdat_.DrawTopBar(g, true, true);
-			int num12 = 67;
-			this.apdat_.DrawScoreBar(g, this.view_.GetGameWidth(), this.view_.GetGameHeight() - num12);
-			this.apdat_.resCom_.DrawSeb(g, 0f, (float)(this.view_.GetGameHeight()), 29, 1);
-			this.apdat_.DrawCrystalBar(g, 1, this.view_.GetGameHeight() - num12);
+			this.apdat_.DrawScoreBar(g, this.view_.GetGameWidth(), this.view_.GetGameHeight() - UNDERBAR);
+			this.apdat_.resCom_.DrawSeb(g, 0f, this.view_.GetGameHeight(), 29, 1);
+			this.apdat_.DrawCrystalBar(g, 1, this.view_.GetGameHeight() - UNDERBAR);
 			this.apdat_.DrawStatusBar(g, this.view_.GetGameWidth() / 2 - 62, this.view_.GetGameHeight() - UNDERBAR + 6);
 			g.EndGLRender(false);
 		}
 		
 		public void ChangeState(int state)
 		{
-			int[] array = SelectStageForm.softLabels_[state];
-			if (array != null) 
+			int[] labels = SelectStageForm.softLabels_[state];
+			if (labels != null) 
 			{
-				this.SetSoftLabel(AppData.softLabels_[array[0]], AppData.softLabels_[array[1]], null, null);
+				this.SetSoftLabel(AppData.softLabels_[labels[0]], AppData.softLabels_[labels[1]], null, null);
 			}
 			this.state_ = state;
 		}
 		
 		public override void SetTouchValue(int type, int value)
 		{
-			type = (int)(type & 4294901760L);
-			int num = type;
-			switch (num)
+			type = (int)(type & 0xFFFF0000);
+			switch (type)
 			{
-			case 131072:
+			case surface.GameView.VALUE_SELECT:
 				this.selStage_ = value;
 				break;
 			default:
@@ -255,7 +251,7 @@ namespace form
 			int result;
 			switch (num)
 			{
-			case 131072:
+			case surface.GameView.VALUE_SELECT:
 				result = this.selStage_;
 				break;
 			default:
