@@ -226,7 +226,7 @@ namespace game
 						}
 						state_ = Def.OBJECT_STATE_TO_DIE;
 					} else {
-						x_ -= MAGICPRESS_LIMIT;
+						x_ -= 20;
 						state_ = Def.OBJECT_STATE_ARRIVAL;
                     }
 				}
@@ -299,8 +299,8 @@ namespace game
 			//攻撃エフェクト
 			if (isAttackDrawEffect_) {
 				attackEffectFrame_++;
-				attackDrawEffectFrame_ = (attackEffectFrame_ / 2) % apdat_.resQuest_.seb[MAGICPRESS_LIMIT].GetMaxFrame();
-				if (apdat_.resQuest_.seb[MAGICPRESS_LIMIT].GetMaxFrame() - 1 <= attackDrawEffectFrame_) {
+				attackDrawEffectFrame_ = (attackEffectFrame_ / 2) % apdat_.resQuest_.seb[20].GetMaxFrame();
+				if (apdat_.resQuest_.seb[20].GetMaxFrame() - 1 <= attackDrawEffectFrame_) {
 					isAttackDrawEffect_ = false;
 				}
 			}
@@ -408,7 +408,7 @@ namespace game
 			int state = state_;
 			int set = AppData.BODYSET_WALK;
 			int motIndex = 0;
-			int num = charID_;
+			int charId = charID_;
 			int subSet = 0;
 			int subIndex = 0;
 			int sx = x_;
@@ -427,9 +427,9 @@ namespace game
 			}
 			// 通常描画
 			if (state == Def.OBJECT_STATE_TO_DIE) {
-				apdat_.DrawScaledHuman(g, sx, sy, set, dieDrawFrame_, num, scale);
+				apdat_.DrawScaledHuman(g, sx, sy, set, dieDrawFrame_, charId, scale);
 			}else{
-				apdat_.DrawScaledHuman(g, sx, sy, set, apdat_.GetCharaMotionFrame(motIndex, form.loopCounter_), num, scale);
+				apdat_.DrawScaledHuman(g, sx, sy, set, apdat_.GetCharaMotionFrame(motIndex, form.loopCounter_), charId, scale);
 			}
 
 			if (isBumpEff_) {
