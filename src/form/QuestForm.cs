@@ -367,11 +367,11 @@ namespace form
             for (int i = apdat_.exploreObjects_.Size() - 1; i >= 0; i--)
             {
                 ObjectBase obj = apdat_.exploreObjects_.ElementAt(i);
-                if (obj.baseType_ == 0)
+                if (obj.baseType_ == Def.B_TYPE_HERO)
                 {
                     continue;
                 }
-                else if (obj.baseType_ == 1)
+                else if (obj.baseType_ == Def.B_TYPE_ENEMY)
                 {
                     Enemy enemy = (Enemy)obj;
                     debugRecordEnemyStatus_[enemyCount_][DEBUG_ENEMY_HP] = enemy.hp_;
@@ -389,7 +389,7 @@ namespace form
             for (int i = apdat_.exploreObjects_.Size() - 1; i >= 0; i--)
             {
                 ObjectBase obj = apdat_.exploreObjects_.ElementAt(i);
-                if (obj.baseType_ == 0)
+                if (obj.baseType_ == Def.B_TYPE_HERO)
                 {
                     Witch witch = (Witch)obj;
                     int[][] magicStatus = { new int[] { 0, 5 }, new int[] { 1, 6 }, new int[] { 2, 7 } };
@@ -398,30 +398,30 @@ namespace form
                         witch.magic_[magicStatus[j][0]] = chara_.GetStatus(magicStatus[j][1]);
                         witch.magicSize_[magicStatus[j][0]] = apdat_.GetattackSize(chara_.GetStatus(magicStatus[j][1]));
                     }
-                    if (witch.atk_ != chara_.GetStatus(3))
+                    if (witch.atk_ != chara_.GetStatus(Def.STATUS_ATK))
                     {
-                        witch.atk_ = chara_.GetStatus(3);
+                        witch.atk_ = chara_.GetStatus(Def.STATUS_ATK);
                     }
-                    if (witch.def_ != chara_.GetStatus(2))
+                    if (witch.def_ != chara_.GetStatus(Def.STATUS_DEF))
                     {
-                        witch.def_ = chara_.GetStatus(2);
+                        witch.def_ = chara_.GetStatus(Def.STATUS_DEF);
                     }
-                    if (witch.recovery_ != chara_.GetStatus(4))
+                    if (witch.recovery_ != chara_.GetStatus(Def.STATUS_RECOVERY))
                     {
-                        witch.recovery_ = chara_.GetStatus(4);
+                        witch.recovery_ = chara_.GetStatus(Def.STATUS_RECOVERY);
                     }
-                    if (witch.maxHp_ != chara_.GetStatus(0))
+                    if (witch.maxHp_ != chara_.GetStatus(Def.STATUS_MAXHP))
                     {
-                        witch.hp_ = chara_.GetStatus(0);
-                        witch.maxHp_ = chara_.GetStatus(0);
+                        witch.hp_ = chara_.GetStatus(Def.STATUS_MAXHP);
+                        witch.maxHp_ = chara_.GetStatus(Def.STATUS_MAXHP);
                     }
-                    if (witch.maxMp_ != chara_.GetStatus(1))
+                    if (witch.maxMp_ != chara_.GetStatus(Def.STATUS_MAXMP))
                     {
-                        witch.mp_ = chara_.GetStatus(1);
-                        witch.maxMp_ = chara_.GetStatus(1);
+                        witch.mp_ = chara_.GetStatus(Def.STATUS_MAXMP);
+                        witch.maxMp_ = chara_.GetStatus(Def.STATUS_MAXMP);
                     }
                 }
-                else if (obj.baseType_ == 1)
+                else if (obj.baseType_ == Def.B_TYPE_ENEMY)
                 {
                     Enemy enemy = (Enemy)obj;
                     if (enemy.maxHp_ != (debugRecordEnemyStatus_[enemyCount_][DEBUG_ENEMY_MAXHP] + debugEnemyStatus_[DEBUG_ENEMY_MAXHP]))
@@ -583,8 +583,8 @@ namespace form
                 {
                     if (canvas_.CheckKeyPulse(64))
                     {
-                        SubForm tmp = SubForm.MakeDialog(2, "街に戻りますか<br><co=ff0000>スタミナは戻りません</co>", "はい\tいいえ");
-                        formMan_.Push(tmp);
+                        SubForm dialog = SubForm.MakeDialog(2, "街に戻りますか<br><co=ff0000>スタミナは戻りません</co>", "はい\tいいえ");
+                        formMan_.Push(dialog);
                     }
                     if (canvas_.CheckKeyPulse(1048576))
                     {
@@ -683,7 +683,7 @@ namespace form
             for (int i = apdat_.exploreObjects_.Size() - 1; i >= 0; i--)
             {
                 ObjectBase obj = apdat_.exploreObjects_.ElementAt(i);
-                if (obj.baseType_ == 0)
+                if (obj.baseType_ == Def.B_TYPE_HERO)
                 {
                     witch_.Update(this);
                     //レベルアップ処理
@@ -697,7 +697,7 @@ namespace form
                         }
                     }
                 }
-                else if (obj.baseType_ == 1)
+                else if (obj.baseType_ == Def.B_TYPE_ENEMY)
                 {
                     Enemy enemy = (Enemy)obj;
                     bool isEnd = enemy.Update(this);
@@ -706,7 +706,7 @@ namespace form
                         apdat_.exploreObjects_.RemoveElementAt(i);
                     }
                 }
-                else if (obj.baseType_ == 3 || obj.baseType_ == 4 || obj.baseType_ == 5)
+                else if (obj.baseType_ == AreaData.TREASURE_MONEY || obj.baseType_ == AreaData.TREASURE_EXP || obj.baseType_ == AreaData.TREASURE_CRYSTAL)
                 {
                     Gift gift = (Gift)obj;
                     gift.Update(this);
@@ -737,7 +737,7 @@ namespace form
                     for (int j = apdat_.exploreObjects_.Size() - 1; j >= 0; j--)
                     {
                         ObjectBase obj = apdat_.exploreObjects_.ElementAt(j);
-                        if (obj.baseType_ == 1)
+                        if (obj.baseType_ == Def.B_TYPE_ENEMY)
                         {
                             // ダメージ計算
                             if (KairoMath.CheckHitRect(
@@ -750,20 +750,20 @@ namespace form
                                 Enemy enemy = (Enemy)obj;
                                 magicDamage_ = GetMagicAttack(magicsObj_, witch_, enemy);
                                 int effect = GetAttributeDamage(magicsObj_.type_, enemy.attribute_);
-                                int loop = 35;
+                                int numberSeb = 35;
 
                                 if (effect == ATTRIBUTE_STRONG)
                                 {
-                                    loop = 38;
+                                    numberSeb = 38;
                                 }
 
                                 if (magicsObj_.type_ == 1)
                                 {
-                                    loop++;
+                                    numberSeb++;
                                 }
                                 else if (magicsObj_.type_ == 2)
                                 {
-                                    loop += 2;
+                                    numberSeb += 2;
                                 }
 
                                 //画像切替用変数
@@ -794,7 +794,7 @@ namespace form
 
 
 
-                                apdat_.damage_.Add(new int[] { enemy.x_ + (enemy.w_ / 2), (int)magicsObj_.posY_ - 10, magicDamage_, 0, random, loop, bigNum, floatNum2 });
+                                apdat_.damage_.Add(new int[] { enemy.x_ + (enemy.w_ / 2), (int)magicsObj_.posY_ - 10, magicDamage_, 0, random, numberSeb, bigNum, floatNum2 });
                                 enemy.isBump_ = true;
                                 enemy.isDamage_ = true;
                                 magicsObj_.Hit();
@@ -810,7 +810,7 @@ namespace form
                             witch_.magicLongPress_[k] = 0;
                             witch_.isAttackInvalid_[k] = false;
                         }
-                        witch_.longplessFrame_ = 40;
+                        witch_.longplessFrame_ = Witch.MAGICPRESS_SE_COUNT;
                         apdat_.magics_.RemoveElementAt(i);
                     }
 
@@ -825,7 +825,7 @@ namespace form
                             witch_.magicLongPress_[k] = 0;
                             witch_.isAttackInvalid_[k] = false;
                         }
-                        witch_.longplessFrame_ = 40;
+                        witch_.longplessFrame_ = Witch.MAGICPRESS_SE_COUNT;
                         apdat_.magics_.RemoveElementAt(i);
                     }
 
@@ -952,7 +952,7 @@ namespace form
             if (witch_.isLongplessSe_)
             {
                 witch_.longplessFrame_++;
-                if (40 <= witch_.longplessFrame_)
+                if (Witch.MAGICPRESS_SE_COUNT <= witch_.longplessFrame_)
                 {
                     apdat_.PlaySe(AppData.RESSOUND_SE_MAGIC_LONGPLESS);
                     witch_.longplessFrame_ = 0;
@@ -1103,16 +1103,16 @@ namespace form
             for (int i = apdat_.exploreObjects_.Size() - 1; i >= 0; i--)
             {
                 ObjectBase obj = apdat_.exploreObjects_.ElementAt(i);
-                if (obj.baseType_ == 0)
+                if (obj.baseType_ == Def.B_TYPE_HERO)
                 {
                     witch_.Draw(g, counter, screenH, this);
                 }
-                else if (obj.baseType_ == 1)
+                else if (obj.baseType_ == Def.B_TYPE_ENEMY)
                 {
                     Enemy enemy = (Enemy)obj;
                     enemy.Draw(g, counter, screenH, this);
                 }
-                else if (obj.baseType_ == 3 || obj.baseType_ == 4 || obj.baseType_ == 5)
+                else if (obj.baseType_ == AreaData.TREASURE_MONEY || obj.baseType_ == AreaData.TREASURE_EXP || obj.baseType_ == AreaData.TREASURE_CRYSTAL)
                 {
                     Gift gift = (Gift)obj;
                     gift.Draw(g, counter, screenH, this);
@@ -1233,11 +1233,11 @@ namespace form
             {
                 if (areaData_.id_ != apdat_.areaData_.Length - 1)
                 {
-                    apdat_.resQuest_.DrawSeb(g, (float)(view_.GetGameWidth() / 2), (float)(view_.GetGameHeight() / 2), 1, 0);
+                    apdat_.resQuest_.DrawSeb(g, view_.GetGameWidth() / 2, view_.GetGameHeight() / 2, 1, 0);
                 }
                 else
                 {
-                    apdat_.resQuest_.DrawSeb(g, (float)(view_.GetGameWidth() / 2), (float)(view_.GetGameHeight() / 2), 1, 3);
+                    apdat_.resQuest_.DrawSeb(g, view_.GetGameWidth() / 2, view_.GetGameHeight() / 2, 1, 3);
                 }
             }
             // 探索通常モード
@@ -1246,13 +1246,13 @@ namespace form
                 // ボス戦演出
                 if (isDrawBossBattle_)
                 {
-                    apdat_.resQuest_.DrawSeb(g, (float)(view_.GetGameWidth() / 2), (float)(view_.GetGameHeight() / 2), 1, 4);
+                    apdat_.resQuest_.DrawSeb(g, view_.GetGameWidth() / 2, view_.GetGameHeight() / 2, 1, 4);
                 }
 
                 // 回復用のタッチ領域
                 if (!IsPause())
                 {
-                    surface.GameView.AddTouch(g, 4, 0, TOPBAR_H, view_.GetGameWidth() / 2, view_.GetGameHeight() - TOPBAR_H - UNDERBAR_H, 2031616 | witch_.recovery_);
+                    surface.GameView.AddTouch(g, surface.GameView.ID_KEYCLICK, 0, TOPBAR_H, view_.GetGameWidth() / 2, view_.GetGameHeight() - TOPBAR_H - UNDERBAR_H, surface.GameView.VALUE_MP_RECOVERY | witch_.recovery_);
                 }
             }
             // 宝箱
@@ -1262,12 +1262,12 @@ namespace form
                 for (int i = apdat_.exploreObjects_.Size() - 1; i >= 0; i--)
                 {
                     ObjectBase obj = apdat_.exploreObjects_.ElementAt(i);
-                    if (obj.baseType_ == 3 || obj.baseType_ == 4 || obj.baseType_ == 5)
+                    if (obj.baseType_ == AreaData.TREASURE_MONEY || obj.baseType_ == AreaData.TREASURE_EXP || obj.baseType_ == AreaData.TREASURE_CRYSTAL)
                     {
                         Gift gift = (Gift)obj;
                         int posX = view_.GetGameWidth() / 2 + 20;
                         int posY = gift.y_ + 50;
-                        surface.GameView.AddTouch(g, 4, posX, posY, apdat_.resQuest_.seb[21], 0, surface.GameView.KEYID_SOFT2, TouchOption.Create().Margin(10, 30, 20, 20));
+                        surface.GameView.AddTouch(g, surface.GameView.ID_KEYCLICK, posX, posY, apdat_.resQuest_.seb[21], 0, surface.GameView.KEYID_SOFT2, TouchOption.Create().Margin(10, 30, 20, 20));
                     }
                 }
             }
@@ -1275,7 +1275,7 @@ namespace form
             else if (apdat_.exploreMode_ == 6)
             {
                 DrawClearWindow(g, apdat_.exploreMode_);
-                apdat_.resQuest_.DrawSeb(g, (float)(view_.GetGameWidth() / 2), (float)(view_.GetGameHeight() / 2), 1, 1);
+                apdat_.resQuest_.DrawSeb(g, view_.GetGameWidth() / 2, view_.GetGameHeight() / 2, 1, 1);
                 g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
                 if (witch_.property_ != 0L)
                 {
@@ -1291,7 +1291,7 @@ namespace form
                 apdat_.resQuest_.DrawSeb(g, posX, posY, 1, 2);
                 apdat_.DrawNumImage(g, 51, apdat_.exploreArea_ + 1, posX - 20, posY, 0, 36);
                 apdat_.DrawNumImage(g, 51, apdat_.exploreStage_ + 1, posX + 20, posY, 0, 33);
-                apdat_.resQuest_.DrawSeb(g, (float)(posX), (float)(posY), 27, fireworksFrame_ / 2 % apdat_.resQuest_.seb[27].GetMaxFrame());
+                apdat_.resQuest_.DrawSeb(g, posX, posY, 27, fireworksFrame_ / 2 % apdat_.resQuest_.seb[27].GetMaxFrame());
                 DrawScoreBar(g, posX, posY + 30 + 30);
             }
             //ポーズ時の処理
@@ -1307,31 +1307,31 @@ namespace form
             {
                 int posX = view_.GetGameWidth() - 50;
                 int posY = AppData.VIEW_Y + 10;
-                int base2 = 19;
-                short[] bounding = apdat_.resQuest_.seb[base2].GetBoundingRect(0);
+                int buttonBase = 19;
+                short[] bounding = apdat_.resQuest_.seb[buttonBase].GetBoundingRect(0);
                 int width = bounding[2];
                 int height = bounding[3];
                 if (Active())
                 {
-                    apdat_.resQuest_.DrawSeb(g, posX, posY, base2, 0);
+                    apdat_.resQuest_.DrawSeb(g, posX, posY, buttonBase, 0);
                 }
-                surface.GameView.AddTouch(g, 4, posX, posY, apdat_.resQuest_.seb[base2], 0, surface.GameView.KEYID_5, TouchOption.Create().Margin(5, 5, 5, 5));
+                surface.GameView.AddTouch(g, surface.GameView.ID_KEYCLICK, posX, posY, apdat_.resQuest_.seb[buttonBase], 0, surface.GameView.KEYID_5, TouchOption.Create().Margin(5, 5, 5, 5));
 
                 if (IsPause())
                 {
                     posX = 7;
                     if (Active())
                     {
-                        apdat_.resQuest_.DrawSeb(g, posX, posY, base2, 1);
+                        apdat_.resQuest_.DrawSeb(g, posX, posY, buttonBase, 1);
                     }
-                    surface.GameView.AddTouch(g, 4, posX, posY, apdat_.resQuest_.seb[base2], 0, surface.GameView.KEYID_6, TouchOption.Create().Margin(5, 5, 5, 5));
+                    surface.GameView.AddTouch(g, surface.GameView.ID_KEYCLICK, posX, posY, apdat_.resQuest_.seb[buttonBase], 0, surface.GameView.KEYID_6, TouchOption.Create().Margin(5, 5, 5, 5));
                     g.SetColor(AppData.COLOR_WHITE);
 
                     g.DrawString("やめる", posX + (width / 2), posY + height, 2);
                     posX = view_.GetGameWidth() - 50;
                     g.DrawString("再開", posX + (width / 2), posY + height, 2);
 
-                    apdat_.resQuest_.DrawSeb(g, (float)(view_.GetGameWidth() / 2), (float)(view_.GetGameHeight() / 2), 1, 6);
+                    apdat_.resQuest_.DrawSeb(g, view_.GetGameWidth() / 2, view_.GetGameHeight() / 2, 1, 6);
 
                     //フッター用素材
                     int groundBase = AppData.RESSELECT_SEB_GROUND;
@@ -1361,25 +1361,25 @@ namespace form
                         menuX = (((view_.GetGameWidth() / MENUNAME.Length) - menuW) / 2) + (i * blank);
                         // 外
                         g.SetColor(Graphics.GetColorOfRGB(170, 102, 29));
-                        g.FillRect((float)menuX, (float)menuY, (float)menuW, (float)menuH);
+                        g.FillRect(menuX, menuY, menuW, menuH);
                         // 内
                         g.SetColor(Graphics.GetColorOfRGB(226, 157, 83));
-                        g.FillRect((float)menuX + 2, (float)menuY + 2, (float)menuW - 4, (float)menuH - 4);
+                        g.FillRect(menuX + 2, menuY + 2, menuW - 4, menuH - 4);
                         apdat_.resCom_.DrawSeb(g, menuX, menuY, 44, i);
 
-                        if (selectMenu_ == i && touchPanel_.CheckFirstTouch(30))
+                        if (selectMenu_ == i && touchPanel_.CheckFirstTouch(surface.GameView.ID_SELECT_MENU))
                         {
                             // 外
                             g.SetRenderMode(1, 0x80, 0xff);
                             g.SetColor(Graphics.GetColorOfRGB(170, 102, 29));
-                            g.FillRect((float)menuX, (float)menuY, (float)menuW, (float)menuH);
+                            g.FillRect(menuX, menuY, menuW, menuH);
                             // 内
                             g.SetColor(Graphics.GetColorOfRGB(226, 157, 83));
-                            g.FillRect((float)menuX + 2, (float)menuY + 2, (float)menuW - 4, (float)menuH - 4);
+                            g.FillRect(menuX + 2, menuY + 2, menuW - 4, menuH - 4);
                             g.SetRenderMode(0, 0xff, 0);
                             apdat_.resCom_.DrawSeb(g, menuX, menuY, 44, i);
                         }
-                        surface.GameView.AddTouch(g, 30, menuX, menuY, menuW, menuH, 2097152 | i, TouchOption.Create().Margin(5, 5, 5, 5));
+                        surface.GameView.AddTouch(g, surface.GameView.ID_SELECT_MENU, menuX, menuY, menuW, menuH, surface.GameView.VALUE_SELECTMENU | i, TouchOption.Create().Margin(5, 5, 5, 5));
                     }
                     apdat_.DrawStatusBar(g, 0, view_.GetGameHeight() - imgSize);
                 }
@@ -1431,12 +1431,12 @@ namespace form
             type = (int)(type & 0xffff0000);
             switch (type)
             {
-                case 131072:
+                case surface.GameView.VALUE_SELECT:
                     {
                         select_ = value;
                         break;
                     }
-                case 1966080:
+                case surface.GameView.VALUE_ATTACK:
                     {
                         if (!isFirstAttack_)
                         {
@@ -1462,13 +1462,13 @@ namespace form
                         selAttack_ = value;
                         break;
                     }
-                case 2031616:
+                case surface.GameView.VALUE_MP_RECOVERY:
                     {
                         mpRecovery_ = value;
                         isMpRecovery_ = true;
                         break;
                     }
-                case 0x200000:
+                case surface.GameView.VALUE_SELECTMENU:
                     {
                         selectMenu_ = value;
                         break;
@@ -1486,19 +1486,19 @@ namespace form
             type = (int)(type & 0xffff0000);
             switch (type)
             {
-                case 131072:
+                case surface.GameView.VALUE_SELECT:
                     {
                         return select_;
                     }
-                case 1966080:
+                case surface.GameView.VALUE_ATTACK:
                     {
                         return selAttack_;
                     }
-                case 2031616:
+                case surface.GameView.VALUE_MP_RECOVERY:
                     {
                         return mpRecovery_;
                     }
-                case 0x200000:
+                case surface.GameView.VALUE_SELECTMENU:
                     {
                         return selectMenu_;
                     }
@@ -1660,7 +1660,7 @@ namespace form
                     }
                     else
                     {
-                        resultDmg = 1 + ((int)0);
+                        resultDmg = 1 + 0;
                     }
                 }
                 logCompatibility_ = compatibility;
@@ -1767,7 +1767,7 @@ namespace form
             witch_.magicFrame_[magics.type_] = 0;
             witch_.magicLongPress_[magics.type_] = 0;
             witch_.isAttackInvalid_[magics.type_] = false;
-            witch_.longplessFrame_ = 40;
+            witch_.longplessFrame_ = Witch.MAGICPRESS_SE_COUNT;
 
 
 
@@ -1778,7 +1778,7 @@ namespace form
         {
             int cost = 0;
             //魔法の正しい消費計算
-            cost = ((witch_.magic_[selAttribute] / 2) + (chara_.GetStatus(3) / 10));
+            cost = ((witch_.magic_[selAttribute] / 2) + (chara_.GetStatus(Def.STATUS_ATK) / 10));
 
             return cost;
         }
@@ -1832,7 +1832,7 @@ namespace form
             {
                 if (!IsPause())
                 {
-                    surface.GameView.AddTouch(g, 4, view_.GetGameWidth() - buttonWW - 10, buttonY - (blockHeight * 4), buttonWW + 10, buttonW * 5, 2031616 | witch_.recovery_);
+                    surface.GameView.AddTouch(g, surface.GameView.ID_KEYCLICK, view_.GetGameWidth() - buttonWW - 10, buttonY - (blockHeight * 4), buttonWW + 10, buttonW * 5, surface.GameView.VALUE_MP_RECOVERY | witch_.recovery_);
                 }
                 if (!witch_.GetConsumptionMp(selAttack_) && GetExploreMode() == 2)
                 {
@@ -1864,7 +1864,7 @@ namespace form
                         if (selAttack_ == i)
                         {
                             int status = witch_.magicLongPress_[i];
-                            int max = 0x14;
+                            int max = Witch.MAGICPRESS_LIMIT;
                             int x = posX;
                             int y = magicY;
                             int width = 60;
@@ -1875,14 +1875,14 @@ namespace form
                                 max = 1;
                             }
                             status = AppData.Clamp(status, 0, max);
-                            int num = 0;
+                            int gaugeW = 0;
                             if (max > 0)
                             {
-                                num = (status * (width - 4)) / max;
+                                gaugeW = (status * (width - 4)) / max;
                             }
-                            if (num > 0)
+                            if (gaugeW > 0)
                             {
-                                apdat_.DrawSeb(g, x, y, apdat_.resQuest_.seb[0], apdat_.resQuest_.img, 4 + LONGPRESS, 1000, 1000, -1, num);
+                                apdat_.DrawSeb(g, x, y, apdat_.resQuest_.seb[0], apdat_.resQuest_.img, 4 + LONGPRESS, 1000, 1000, -1, gaugeW);
                             }
 
                             // フル演出
@@ -1910,7 +1910,7 @@ namespace form
                     {
                         if (!IsPause())
                         {
-                            surface.GameView.AddTouch(g, 34, posX - magicPosX, magicY, magicBW, magicH, 1966080 | i);
+                            surface.GameView.AddTouch(g, surface.GameView.ID_MAGIC, posX - magicPosX, magicY, magicBW, magicH, surface.GameView.VALUE_ATTACK | i);
                         }
                     }
                 }
@@ -1923,7 +1923,7 @@ namespace form
                     if (isOkButton_)
                     {
                         apdat_.resQuest_.DrawSeb(g, posX, magicY, 26);
-                        surface.GameView.AddTouch(g, 4, posX - magicPosX, magicY, magicBW, magicH, surface.GameView.KEYID_SOFT1, TouchOption.Create().Margin(30, 30, 10, 10));
+                        surface.GameView.AddTouch(g, surface.GameView.ID_KEYCLICK, posX - magicPosX, magicY, magicBW, magicH, surface.GameView.KEYID_SOFT1, TouchOption.Create().Margin(30, 30, 10, 10));
                     }
                 }
                 else
@@ -1931,7 +1931,7 @@ namespace form
                     if (!isGiftOpen_)
                     {
                         apdat_.resQuest_.DrawSeb(g, posX, magicY, 26);
-                        surface.GameView.AddTouch(g, 4, posX - magicPosX, magicY, magicBW, magicH, surface.GameView.KEYID_SOFT2, TouchOption.Create().Margin(30, 30, 10, 10));
+                        surface.GameView.AddTouch(g, surface.GameView.ID_KEYCLICK, posX - magicPosX, magicY, magicBW, magicH, surface.GameView.KEYID_SOFT2, TouchOption.Create().Margin(30, 30, 10, 10));
                     }
                 }
 
@@ -1991,11 +1991,11 @@ namespace form
                 upDef_ = 1 + Util.Random(k);
                 upAtk_ = 1 + Util.Random(k);
                 upRec_ = 1 + Util.Random(k);
-                chara_.status_[0] += upHp_;
-                chara_.status_[1] += upMp_;
-                chara_.status_[2] += upDef_;
-                chara_.status_[3] += upAtk_;
-                chara_.status_[4] += upRec_;
+                chara_.status_[Def.STATUS_MAXHP] += upHp_;
+                chara_.status_[Def.STATUS_MAXMP] += upMp_;
+                chara_.status_[Def.STATUS_DEF] += upDef_;
+                chara_.status_[Def.STATUS_ATK] += upAtk_;
+                chara_.status_[Def.STATUS_RECOVERY] += upRec_;
                 witch_.maxHp_ += upHp_;
                 witch_.maxMp_ += upMp_;
                 witch_.def_ += upDef_;
@@ -2012,8 +2012,8 @@ namespace form
         // クエストで獲得した金を返す
         public long AddMoney(int add)
         {
-            apdat_.save_.lngs[0] = apdat_.save_.lngs[0] + add;
-            return apdat_.save_.lngs[0];
+            apdat_.save_.lngs[Def.ARRAY_LNGS_SAVE_MONEY] = apdat_.save_.lngs[Def.ARRAY_LNGS_SAVE_MONEY] + add;
+            return apdat_.save_.lngs[Def.ARRAY_LNGS_SAVE_MONEY];
         }
 
         public void AddHighExp(int exp)

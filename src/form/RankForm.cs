@@ -127,9 +127,9 @@ namespace form
 				apdat_.DrawWindow(g, 200, 170, 0, LT("ハイスコア <0>/<1>", (page_ + 1) + "\t" + pageNum));
 
 				GameView.AddTouch(g,
-					1, 44 - frame_ % 20 / 5, 42, apdat_.resCom_.seb[0], 3, GameView.KEYID_LEFT);
+					GameView.ID_DLGPAGE, 44 - frame_ % 20 / 5, 42, apdat_.resCom_.seb[0], 3, GameView.KEYID_LEFT);
 				GameView.AddTouch(g,
-					1, 193 + frame_ % 20 / 5, 42, apdat_.resCom_.seb[0], 1, GameView.KEYID_RIGHT);
+					GameView.ID_DLGPAGE, 193 + frame_ % 20 / 5, 42, apdat_.resCom_.seb[0], 1, GameView.KEYID_RIGHT);
 
 				string s1 = LT("最高クリアポイント");
 				int y1 = -9;				

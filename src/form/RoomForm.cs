@@ -153,7 +153,7 @@ namespace form
 			}
 			
 			if (canvas_.CheckKeyPulse(4194304) && weaponList_.Length != 0) {
-				data.Character c = apdat_.characters_[7];
+				data.Character c = apdat_.characters_[main.AppData.WITCH_ID];
 				
 				c.equipCane_ = weaponList_[selCane_];
 				
@@ -307,7 +307,7 @@ namespace form
 				g.SetColor(main.AppData.COLOR_WHITE);
 				g.DrawString("そうびする", btx, bty + 13, 34);
 				surface.GameView.AddTouch(g,
-						4,
+						surface.GameView.ID_KEYCLICK,
 						btx - (btw/2),
 						bty,
 						btw,
@@ -326,15 +326,15 @@ namespace form
 				tch = tbc[3];
 			
 			apdat_.resCom_.DrawSeb(g, tcx, tcy, 48, 0);
-			surface.GameView.AddTouch(g, 4, tcx, tcy, tcw, tch, surface.GameView.KEYID_SOFT1,
+			surface.GameView.AddTouch(g, surface.GameView.ID_KEYCLICK, tcx, tcy, tcw, tch, surface.GameView.KEYID_SOFT1,
 						  TouchOption.Create().Margin(0, 10, 10, 10));
 
 			#endregion
 			
 			int desc_w = 140;
 			int desc_h = 100;
-			int desc_x = (int)(arrivalX_) + (apdat_.IsLowAspect() ? 50 : 40);
-			int desc_y = (int)((view_.GetGameHeight() - main.AppData.UNDER_WINDOW_H) - desc_h - 10);
+			int desc_x = arrivalX_ + (apdat_.IsLowAspect() ? 50 : 40);
+			int desc_y = (view_.GetGameHeight() - main.AppData.UNDER_WINDOW_H) - desc_h - 10;
 			
 			int desc_mx = 25;
 			int desc_my = 22;
@@ -396,12 +396,12 @@ namespace form
 				}
 			}
 			
-			data.Character witch = apdat_.characters_[7];
+			data.Character witch = apdat_.characters_[main.AppData.WITCH_ID];
 			apdat_.DrawScaledHuman(g, (int)witchX_, (int)witchY_, main.AppData.BODYSET_WALK, apdat_.GetCharaMotionFrame(witchDirection_, loopCounter_),
 			                       witch.id_, 200);
 
-			int bw = 29;
-			short[] bh = apdat_.resCom_.seb[bw].GetBoundingRect(0);
+			int headSeb = 29;
+			short[] bh = apdat_.resCom_.seb[headSeb].GetBoundingRect(0);
 			int bhw = bh[2], bhh = bh[3];
 
 			apdat_.DrawTopBar(g, false, false);
@@ -453,12 +453,12 @@ namespace form
 		public override bool OnTouchEvent(TouchEvent e)
 		{
 			TouchComponent tc = e.component;
-			if (tc.id == 17) {
+			if (tc.id == surface.GameView.ID_CAMERA) {
 				if (scrollList_ != null) {
 					scrollList_.OnTouchCamera(e.type, tc.value, e);
 				}
 				return false;
-			} else if (tc.id == 10) {
+			} else if (tc.id == surface.GameView.ID_LIST) {
 				if (scrollList_ != null) {
 					scrollList_.OnTouchList(e.type, tc.value, e);
 				}

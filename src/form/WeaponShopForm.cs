@@ -100,7 +100,7 @@ public class WeaponShopForm : MyFormBase{
 		ary_ = new Vector();
 		for(int i = 0; i < apdat_.itemData_.Length; i++){
 			ItemData item = apdat_.itemData_[i];
-			if(item == null || item.state_ != (int)ItemData.STATE_FINDED || item.category_ != (int)ItemData.CATEGORY_WEAPON) continue;
+			if(item == null || item.state_ != ItemData.STATE_FINDED || item.category_ != ItemData.CATEGORY_WEAPON) continue;
 			if(item.saleNum_ == 0) continue;
 			ary_.AddElement(new JInteger(item.id_));
 		}
@@ -331,7 +331,7 @@ public class WeaponShopForm : MyFormBase{
 			int py1 = view_.GetGameHeight() - 32;
 			apdat_.resShop_.DrawSeb(g, px1, py1, seb, 1);
 			g.SetColor(AppData.COLOR_WHITE);	g.DrawString("買う", px1, py1 + 13, 34);
-			GameView.AddTouch (g, 4, px1 - w / 2, py1, w, h, GameView.KEYID_SOFT2, TouchOption.Create().Margin(30, 30, 5, 5));
+			GameView.AddTouch (g, GameView.ID_KEYCLICK, px1 - w / 2, py1, w, h, GameView.KEYID_SOFT2, TouchOption.Create().Margin(30, 30, 5, 5));
 		}
 		//------------------
 		// もどるボタン.
@@ -343,7 +343,7 @@ public class WeaponShopForm : MyFormBase{
 			int btnX = 0;
 			int btnY = AppData.VIEW_Y - (apdat_.IsLowAspect()? 30: 0);
 			apdat_.resCom_.DrawSeb(g, btnX, btnY, seb, 0);
-			GameView.AddTouch (g, 4, btnX, btnY, w, h, GameView.KEYID_SOFT1, TouchOption.Create().Margin(0, 10, 10, 10));
+			GameView.AddTouch (g, GameView.ID_KEYCLICK, btnX, btnY, w, h, GameView.KEYID_SOFT1, TouchOption.Create().Margin(0, 10, 10, 10));
 		}
 		//---------------------------
 		for(int i = 0; i < weaponList_.Length; i ++){
@@ -367,10 +367,10 @@ public class WeaponShopForm : MyFormBase{
 					int colW			=  inW/2;
 					int colH			=  16;
 					int col				=  0;
-					int seb				= 65;
+					int iconScale		= 65;
 					int seb2			= AppData.RESSHOP_SEB_WINDOW_CANE;
 					apdat_.resShop_.DrawSeb(g, itemstatus_x, itemstatus_y, seb2);
-					apdat_.DrawScaledSprites(g, itemstatus_x + spaceX, itemstatus_y + spaceY, apdat_.resEquipment_.seb[0], apdat_.resEquipment_.img, selItem.icon_, seb);
+					apdat_.DrawScaledSprites(g, itemstatus_x + spaceX, itemstatus_y + spaceY, apdat_.resEquipment_.seb[0], apdat_.resEquipment_.img, selItem.icon_, iconScale);
 					spaceX		 = 55;
 					g.SetColor(AppData.COLOR_WHITE);
 					g.DrawString(selItem.name_, itemstatus_x + spaceX, itemstatus_y + spaceY, 33);
@@ -402,7 +402,7 @@ public class WeaponShopForm : MyFormBase{
 			apdat_.DrawFukidashi(g, (int)witchX_, (int)witchY_ - 50, AppData.FUKIDASHI_KONNICHIHA, 0);
 			apdat_.DrawFukidashi(g, 170, (py - 70), AppData.FUKIDASHI_IRASSYAI, 0);
 		}
-		Character chara = apdat_.characters_[ 7 ];
+		Character chara = apdat_.characters_[ AppData.WITCH_ID ];
 		apdat_.DrawScaledHuman(g, (int)witchX_, (int)witchY_, AppData.BODYSET_WALK, apdat_.GetCharaMotionFrame(witchDirection_, loopCounter_), chara.id_, 200);
 		//---------------------------
 		int headSeb = 29;
@@ -477,13 +477,13 @@ public class WeaponShopForm : MyFormBase{
 	public override bool OnTouchEvent(TouchEvent e){
 		TouchComponent comp = e.component;
         switch(comp.id){
-        case 17:
+        case GameView.ID_CAMERA:
             if(scrollList_ != null){
                 scrollList_.OnTouchCamera(e.type, comp.value, e);
             }
             return false;
 
-        case 10:
+        case GameView.ID_LIST:
             if(scrollList_ != null){
                 scrollList_.OnTouchList(e.type, comp.value, e);
             }
