@@ -31,12 +31,12 @@ public class DelayEvent{
 	// コンストラクタ.
 	//
 	//=====================
-	public DelayEvent(int delayId, int line, int wait, int hour, int rideChara, string args, int[] argi){
+	public DelayEvent(int delayId, int line, int wait, int hour, int talkChara, string args, int[] argi){
 		delayId_ = delayId;
 		line_ = line;
 		wait_ = wait;
 		hour_ = hour;
-		talkChara_ = rideChara;
+		talkChara_ = talkChara;
 		args_ = args;
 		argi_ = null;
 		if(argi != null){
@@ -74,16 +74,16 @@ public class DelayEvent{
 	// 読み込み.
 	//
 	//=====================
-	public void Deserialize(InputStream var_is){
-		delayId_ = StreamUtil.ReadInt(var_is);
-		line_ = StreamUtil.ReadInt(var_is);
-		wait_ = StreamUtil.ReadInt(var_is);
-		hour_ = StreamUtil.ReadInt(var_is);
-		talkChara_ = StreamUtil.ReadInt(var_is);
-		args_ = StreamUtil.ReadString(var_is);
-		argi_ = new int[StreamUtil.ReadInt(var_is)];
+	public void Deserialize(InputStream input){
+		delayId_ = StreamUtil.ReadInt(input);
+		line_ = StreamUtil.ReadInt(input);
+		wait_ = StreamUtil.ReadInt(input);
+		hour_ = StreamUtil.ReadInt(input);
+		talkChara_ = StreamUtil.ReadInt(input);
+		args_ = StreamUtil.ReadString(input);
+		argi_ = new int[StreamUtil.ReadInt(input)];
 		for(int i = 0; i < argi_.Length; i ++){
-			argi_[ i ] = StreamUtil.ReadInt(var_is);
+			argi_[ i ] = StreamUtil.ReadInt(input);
 		}	
 	}
 } // public class DelayEvent

@@ -47,7 +47,7 @@ public class Enemy : ObjectBase{
 	//==================================
 	public void Init(QuestData evt){
 		Character chara = apdat_.characters_[ evt.enemy_ ];
-		baseType_		= 1;
+		baseType_		= Def.B_TYPE_ENEMY;
 		charID_			= evt.enemy_;
 		entryNum_       = evt.id_;
 		// [セブ]

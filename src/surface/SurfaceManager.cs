@@ -285,7 +285,7 @@ public class SurfaceManager : SurfaceManagerBase
     /** バナー広告を更新する。 */
     public void UpdateAdMobView ( )
     {
-        Canvas view = Canvas.GetInstance() ;
+        Canvas canvas = Canvas.GetInstance() ;
         
         system.KairoService ks=system.KairoService.GetInstance();
         system.billing.MyBilling purchase = system.billing.MyBilling.GetInstance() ;
@@ -296,7 +296,7 @@ public class SurfaceManager : SurfaceManagerBase
                             && ! purchase.GetItem( system.billing.MyBilling.ITEM_AD_OFF ).CheckProvision()
                             && ! IApplication.GetCurrentApp().GetFormManager().IsCapturing() ) ;
         }
-        view.UpdateAdMobView( ) ;
+        canvas.UpdateAdMobView( ) ;
 
         GamePad.SIZE_PLAIN = 65 ;
     }

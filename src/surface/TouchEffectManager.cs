@@ -48,7 +48,7 @@ public class TouchEffectManager
     {
         for ( int i = effects.Size()-1; i >= 0; i -- )
         {
-            bool result = ((TouchEffect)(effects.ElementAt( i ))).Frame() ;
+            bool result = effects.ElementAt( i ).Frame() ;
             if ( result )
             {
                 effects.RemoveElementAt( i ) ;
@@ -62,7 +62,7 @@ public class TouchEffectManager
         for ( int i = 0; i < effects.Size(); i ++ )
         {
             try {
-                TouchEffect te=((TouchEffect)(effects.ElementAt( i ))) ;
+                TouchEffect te=effects.ElementAt( i ) ;
                 te.Draw( g ) ;
             } catch (Exception e) {
                 if ( Config.PRINT )Log.Info(e) ;
@@ -97,7 +97,7 @@ public class TouchEffectManager
     {
         for ( int i = effects.Size()-1; i >= 0; i -- )
         {
-            if ( ((TouchEffect)(effects.ElementAt( i ))).surface_ == surface )
+            if ( effects.ElementAt( i ).surface_ == surface )
             {
                 RemoveEffect( i ) ;
             }
@@ -109,7 +109,7 @@ public class TouchEffectManager
     {
         for ( int i = effects.Size()-1; i >= 0; i -- )
         {
-            if ( ((TouchEffect)(effects.ElementAt( i ))).id_ == id )
+            if ( effects.ElementAt( i ).id_ == id )
             {
                 RemoveEffect( i ) ;
             }
@@ -121,7 +121,7 @@ public class TouchEffectManager
     {
         for ( int i = effects.Size()-1; i >= 0; i -- )
         {
-            TouchEffect effect = ((TouchEffect)(effects.ElementAt( i ))) ;
+            TouchEffect effect = effects.ElementAt( i ) ;
             if ( effect.surface_ == surface && TouchComponent.GetId( effect.key_ ) == componentId )
             {
                 RemoveEffect( i ) ;
@@ -135,7 +135,7 @@ public class TouchEffectManager
     {
         for ( int i = effects.Size()-1; i >= 0; i -- )
         {
-            TouchEffect effect = ((TouchEffect)(effects.ElementAt( i ))) ;
+            TouchEffect effect = effects.ElementAt( i ) ;
             if ( effect.surface_ == surface && effect.key_ == componentKey )
             {
                 RemoveEffect( i ) ;

@@ -335,8 +335,8 @@ namespace system.form
 
                         select_data = serv.ConnectGameData(select_data);
 
-                        UserRecord[] tmp = new UserRecord[select_data.Length];
-                        for (int i = 0; i < tmp.Length; ++i)
+                        UserRecord[] users = new UserRecord[select_data.Length];
+                        for (int i = 0; i < users.Length; ++i)
                         {
                             GameDataRecord gdr = select_data[i];
                             UserRecord ur = new UserRecord();
@@ -353,10 +353,10 @@ namespace system.form
                             ur.month_ = JInteger.ParseInt(r[1]);
                             ur.week_ = JInteger.ParseInt(r[2]);
                             ur.money_ = JLong.ParseLong(r[3]);
-                            tmp[i] = ur;
+                            users[i] = ur;
                         }
 
-                        userList_ = tmp;
+                        userList_ = users;
                     }
 
                 }

@@ -22,7 +22,7 @@ namespace system.lobi
 
 		protected override long[][] GetScoreList()
 		{
-			long[]	scoreEasy	= {(long)RANKING_NUMBER_HIGHSCORE, apdat_.sysSave_.lngs[Def.ARRAY_LNGS_SYSSAVE_HIGHSCORE]};
+			long[]	scoreEasy	= {RANKING_NUMBER_HIGHSCORE, apdat_.sysSave_.lngs[Def.ARRAY_LNGS_SYSSAVE_HIGHSCORE]};
 			return new long[][]{scoreEasy};
 			
 		}
