@@ -483,8 +483,8 @@ namespace main
 			if (form == null) {
 				return false;
 			}
-			return (canvas.CheckKeyPulse(1 << 21) && form.GetSoftLabel(0) == softLabels_[n])
-				|| (canvas.CheckKeyPulse(1 << 22) && form.GetSoftLabel(1) == softLabels_[n]);
+			return (canvas.CheckKeyPulse(1 << surface.GameView.KEYID_SOFT1) && form.GetSoftLabel(0) == softLabels_[n])
+				|| (canvas.CheckKeyPulse(1 << surface.GameView.KEYID_SOFT2) && form.GetSoftLabel(1) == softLabels_[n]);
 		}
 
 		//==============================
@@ -526,7 +526,7 @@ namespace main
 		//==============================
 		public void SubMoney(int n)
 		{
-			save_.lngs[0] = System.Math.Max(0, save_.lngs[0] - n);
+			save_.lngs[Def.ARRAY_LNGS_SAVE_MONEY] = System.Math.Max(0, save_.lngs[Def.ARRAY_LNGS_SAVE_MONEY] - n);
 		}
 
 		public bool CheckCrystal(int n)
@@ -703,7 +703,7 @@ namespace main
 		{
 			g.SetColor(COLOR_WHITE);
 			if (money) {
-				g.DrawString(MyFormBase.YEN(save_.lngs[0]), 4, 4, 1);
+				g.DrawString(MyFormBase.YEN(save_.lngs[Def.ARRAY_LNGS_SAVE_MONEY]), 4, 4, 1);
 			}
 			if (stamina) {
 				g.DrawString("スタミナ " + GetStamina() + "/" + GetStaminaMax(), 236, 4, 4);
@@ -714,14 +714,14 @@ namespace main
 		{
 			DrawTopBar(g, money, stamina);
 			data.Character witch = characters_[WITCH_ID];
-			g.DrawString("HP " + hp + "/" + witch.GetStatus(0) + " MP " + mp + "/" + witch.GetStatus(1), 4, 18, 1);
+			g.DrawString("HP " + hp + "/" + witch.GetStatus(Def.STATUS_MAXHP) + " MP " + mp + "/" + witch.GetStatus(Def.STATUS_MAXMP), 4, 18, 1);
 		}
 
 		/** レベルとお金 */
 		public void DrawStatusBar(Graphics g, int x, int y)
 		{
 			g.SetColor(COLOR_WHITE);
-			g.DrawString("Lv" + save_.lngs[2] + " " + MyFormBase.YEN(save_.lngs[0]), x, y, 1);
+			g.DrawString("Lv" + save_.lngs[2] + " " + MyFormBase.YEN(save_.lngs[Def.ARRAY_LNGS_SAVE_MONEY]), x, y, 1);
 		}
 
 		/** クリスタルの数 */
