@@ -24,7 +24,7 @@ public class BootTests
 		host.TapText("同意する");
 		host.RunUntil(() => host.Top() is TitleForm);
 		AppData apdat = AppData.GetInstance();
-		Assert.Equal("メル", apdat.characters_[7].name_);
+		Assert.Equal("メル", apdat.characters_[AppData.WITCH_ID].name_);
 		Assert.Equal(1, SavedSystem().ints[AppData.SYSSAVEI_AGREE_KIYAKU]);
 	}
 

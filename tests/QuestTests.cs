@@ -19,7 +19,7 @@ public class QuestTests
 	const int KEY5 = 1 << 5;
 	const int KEY6 = 1 << 6;
 	/** タッチの値: OK, 宝箱(ソフトキー), 再開, やめる, 設定, 魔法ボタン, MP回復 */
-	const int OK = 21, CHEST = 22, RESUME = 5, QUIT = 6, CONFIG = 0x200003, MAGIC = 0x1e0000, RECOVER = 0x1f0000;
+	const int OK = 21, CHEST = 22, RESUME = 5, QUIT = 6, CONFIG = 0x200003, MAGIC = surface.GameView.VALUE_ATTACK, RECOVER = surface.GameView.VALUE_MP_RECOVERY;
 
 	GameHost host_;
 	AppData apdat_;
@@ -33,7 +33,7 @@ public class QuestTests
 			apdat_ = AppData.GetInstance();
 		}
 		apdat_.save_.ints[8] = area;
-		apdat_.save_.lngs[0] = money;
+		apdat_.save_.lngs[Def.ARRAY_LNGS_SAVE_MONEY] = money;
 		host_.app_.GetFormManager().ChangeCurrentForm(apdat_.frmSelectStage_);
 		((SelectStageForm) apdat_.frmSelectStage_).selStage_ = stage;
 		host_.Key(SELECT);
@@ -110,7 +110,7 @@ public class QuestTests
 		}
 		Until(() => {
 			music |= apdat_.resSound_.sound[AppData.RESSOUND_BGM_BATTLE_14].IsPlaying();
-			return apdat_.exploreMode_ == 7;
+			return apdat_.exploreMode_ == Def.EXPLOERE_MODE_FIELD;
 		}, 15);
 		Until(() => QuestForm.isOkButton_);
 		return music;
@@ -150,10 +150,10 @@ public class QuestTests
 		Assert.IsType<SelectStageForm>(host_.Top());
 
 		Property game = GameHost.SavedGame();
-		Assert.Equal(money, game.lngs[0]);
+		Assert.Equal(money, game.lngs[Def.ARRAY_LNGS_SAVE_MONEY]);
 		Assert.Equal(2, game.lngs[2]);
 		data.Character witch = apdat_.characters_[AppData.WITCH_ID];
-		Assert.True(witch.status_[0] > 30);
+		Assert.True(witch.status_[Def.STATUS_MAXHP] > 30);
 		Assert.Contains("c,7," + witch.equipCane_ + "," + string.Join(",", witch.witchExp_) + "," + string.Join(",", witch.status_) + "\n", game.strs[0]);
 		Assert.Contains("a,0,1,2,1,1,0,2," + exp + "," + money + "\n", game.strs[0]);
 		Assert.Contains("s,0,0,1,1,0,2," + exp + "," + money + ",1," + total + "\n", game.strs[0]);
@@ -196,18 +196,18 @@ public class QuestTests
 		Assert.Equal(Witch.MAGICPRESS_LIMIT, magic.LongPressAttribute_);
 		Assert.Equal(20 - 2, witch.mp_);
 		// 画面をタッチするとキャラの回復力だけMPが回復する
-		Assert.Equal(apdat_.characters_[AppData.WITCH_ID].GetStatus(4), witch.recovery_);
+		Assert.Equal(apdat_.characters_[AppData.WITCH_ID].GetStatus(Def.STATUS_RECOVERY), witch.recovery_);
 		witch.mp_ = 10;
-		host_.TapTouch(4, RECOVER | witch.recovery_);
+		host_.TapTouch(surface.GameView.ID_KEYCLICK, RECOVER | witch.recovery_);
 		Assert.Equal(10 + witch.recovery_, witch.mp_);
 
 		// ステージの終わりの宝箱にタッチして経験値20
 		apdat_.explorePos_ = apdat_.areaData_[0].GetExploreLength(1) - 1;
 		Until(() => apdat_.exploreMode_ == 5);
-		host_.TapTouch(4, CHEST);
+		host_.TapTouch(surface.GameView.ID_KEYCLICK, CHEST);
 		Until(() => QuestForm.isOkButton_);
 		Assert.Equal(20, quest_.addExp_);
-		host_.TapTouch(4, OK);
+		host_.TapTouch(surface.GameView.ID_KEYCLICK, OK);
 		Assert.IsType<SelectStageForm>(host_.Top());
 		Assert.Equal(3, apdat_.areaData_[0].arrivalStage_);
 	}
@@ -242,14 +242,14 @@ public class QuestTests
 		Field();
 		quest_.witch_.hp_ = 2;
 		Enemies(1, 74);
-		Until(() => apdat_.exploreMode_ == 6);
-		Assert.Equal(50, apdat_.save_.lngs[0]);
+		Until(() => apdat_.exploreMode_ == Def.EXPLOERE_MODE_DIE);
+		Assert.Equal(50, apdat_.save_.lngs[Def.ARRAY_LNGS_SAVE_MONEY]);
 		Until(() => QuestForm.isOkButton_);
 		Assert.Contains("お金を半分失った・・・", host_.Strings());
-		host_.TapTouch(4, OK);
+		host_.TapTouch(surface.GameView.ID_KEYCLICK, OK);
 		Until(() => host_.Top() is SelectForm);
 		Assert.Equal(1, apdat_.areaData_[0].stageDetail_[0][AreaData.DETAIL_LOSECOUNT]);
-		Assert.Equal(50, GameHost.SavedGame().lngs[0]);
+		Assert.Equal(50, GameHost.SavedGame().lngs[Def.ARRAY_LNGS_SAVE_MONEY]);
 	}
 
 	[Fact]
@@ -293,15 +293,15 @@ public class QuestTests
 		Assert.Same(quest_, host_.Top());
 		Assert.Contains("やめる", host_.Strings());
 
-		host_.TapTouch(30, CONFIG);
+		host_.TapTouch(surface.GameView.ID_SELECT_MENU, CONFIG);
 		Assert.Equal(SubForm.TYPE_CONFIG, Assert.IsType<SubForm>(host_.Top()).type_);
 		host_.TapText("閉じる");
-		host_.TapTouch(4, RESUME);
+		host_.TapTouch(surface.GameView.ID_KEYCLICK, RESUME);
 		host_.Frames(5);
 		Assert.True(apdat_.explorePos_ > pos);
 
 		host_.Key(KEY5);
-		host_.TapTouch(4, QUIT);
+		host_.TapTouch(surface.GameView.ID_KEYCLICK, QUIT);
 		host_.TapText("はい");
 		Assert.IsType<SelectForm>(host_.Top());
 	}

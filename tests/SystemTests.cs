@@ -53,7 +53,7 @@ public class SystemTests
 	[Fact]
 	public void MatchingPicksThreeOtherPlayersNearTheMoneyAndReadsTheirRecords()
 	{
-		AppData.GetInstance().save_.lngs[0] = 1000;
+		AppData.GetInstance().save_.lngs[Def.ARRAY_LNGS_SAVE_MONEY] = 1000;
 		int me = int.Parse(KairoService.GetInstance().GetFriendId());
 		GameDataRecord mine = new GameDataRecord(0, true);
 		mine.Add("s0", "1000");

@@ -232,7 +232,7 @@ public class TownTests
 			host.Key(1 << 0);
 			Assert.IsType<DebugForm>(host.Top());
 			host.Key(RIGHT);
-			Assert.Equal(100000, apdat.save_.lngs[0]);
+			Assert.Equal(100000, apdat.save_.lngs[Def.ARRAY_LNGS_SAVE_MONEY]);
 			host.TapText("ｸｴｽﾄ中のDebug表示");
 			host.Key(RIGHT);
 			Assert.Equal(1, apdat.save_.ints[15]);
@@ -241,10 +241,10 @@ public class TownTests
 			Assert.True(apdat.areaData_[1].found_);
 			host.TapText("ｸｴｽﾄｸﾘｱ");
 			host.TapText("ｸｴｽﾄｸﾘｱ");
-			Assert.Equal(7, apdat.exploreMode_);
+			Assert.Equal(Def.EXPLOERE_MODE_FIELD, apdat.exploreMode_);
 			host.TapText("戻る");
 			Assert.IsType<WeaponShopForm>(host.Top());
-			Assert.Equal(100000, GameHost.SavedGame().lngs[0]);
+			Assert.Equal(100000, GameHost.SavedGame().lngs[Def.ARRAY_LNGS_SAVE_MONEY]);
 		} finally {
 			Config.DEBUG = false;
 			QuestForm.isOkButton_ = false;
