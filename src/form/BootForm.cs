@@ -268,7 +268,7 @@ namespace form {
 						errLine_ = 5;
 						if (apdat_.sysSave_.ints[AppData.SYSSAVEI_VER] < 100) {
 							// 表の最初(100)より前のバージョンはリソースのバージョンが分からないので0(全て取得し直す)
-							int oldVersion = apdat_.sysSave_.ints[AppData.SYSSAVEI_VER] < 100 ? 0 : AppData.APPLI_VERSION_RESOURCE[apdat_.sysSave_.ints[AppData.SYSSAVEI_VER] - 100];
+							int oldVersion = 0;
 							int resourceVersion = AppData.APPLI_VERSION_RESOURCE[0];
 							// バージョンが違えば取得しに行く
 							if (oldVersion != resourceVersion) {
