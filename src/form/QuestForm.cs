@@ -1660,7 +1660,7 @@ namespace form
                     }
                     else
                     {
-                        resultDmg = 1 + 0;
+                        resultDmg = 1;
                     }
                 }
                 logCompatibility_ = compatibility;
